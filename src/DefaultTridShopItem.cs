@@ -1,0 +1,12 @@
+public class DefaultTridShopItem : TridShopItem
+{
+    protected override bool OnGetIsActivated()
+    {
+        return true;
+    }
+
+    protected override void OnSetIsActivated( bool pIsActivated )
+    {
+        
+    }
+}

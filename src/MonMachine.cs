@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class MonMachine : FsmMachine
+{
+
+	public MonMachine()
+	{
+	}
+
+	public override void Init()
+    {
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StageConfig : MonoBehaviour 
+{
+    public float LeftBoardPos;
+    public float RightBoardPos;
+}
