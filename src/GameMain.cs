@@ -236,6 +236,9 @@ public class GameMain : MonoBehaviour {
         Single<TimeTaskManager>.m_Instance.Update(Time.deltaTime);
 
         Single<FadeManager>.m_Instance.Update(Time.deltaTime);
+
+        Single<AudioManager>.m_Instance.Update(Time.deltaTime);
+        Single<SDKManager>.m_Instance.UnScaleUpdate(Time.deltaTime);
     }
 
     public void StageModeUpdate()

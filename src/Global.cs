@@ -58,7 +58,7 @@ public class Global : BaseManager<Global>
 
         string lan = Localization.GetLanguage();
 
-        Single<LocalizationManager>.m_Instance.SetLanguage(lan == "CN" ? LocalizationManager.Language.CN : LocalizationManager.Language.EN);
+        Single<LocalizationManager>.m_Instance.SetLanguage(lan == "CN" ? LocalizationManager.Language.eCN : LocalizationManager.Language.eEN);
 
         InitGlobalStaticData();
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
-using MovesCount;
 
 public class PlayerData
 {
@@ -72,14 +71,14 @@ public class PlayerData
         mIsFirstBonus = true;
         mIsFirstBonusAward = true;
 
+        LoadMission();
+
         UnityEngine.PlayerPrefs.DeleteAll();
 
         if (temData != null && temData != string.Empty)
         {
             LoadData(temData);
         }
-
-        LoadMission();
     }
 
 

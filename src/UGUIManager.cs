@@ -204,7 +204,7 @@ public class UGUIManager : BaseManager<UGUIManager>
 
     #region UI 开关控制
 
-    public T OpenUI<T>(string name, bool isJumpEnter, Action cb, float animationSpeed, params object[] paras) where T : UIBase, new()
+    public T OpenUI<T>(string name, bool isJumpEnter = false, Action cb = null, float animationSpeed = 1, params object[] paras) where T : UIBase, new()
     {
         // For an existing panel that is already shown for real, the panel is returned untouched
         // and no callbacks run.

@@ -66,6 +66,9 @@ public class UGUI_GameRun : UIBase
         gameanalyticsName = "GameScene";
         tx = resource.ExtFindChild("SoundValue").GetComponent<Text>();
         sl = resource.ExtFindChild("Slider").GetComponent<Slider>();
+        GameRunSliderDrag slDrag = sl.gameObject.AddComponent<GameRunSliderDrag>();
+        slDrag.sl = sl;
+        sl.onValueChanged.AddListener(delegate { slDrag.OnSliderDrag(); });
         tx1 = resource.ExtFindChild("v1").GetComponent<Text>();
         tx2 = resource.ExtFindChild("v2").GetComponent<Text>();
         tx3 = resource.ExtFindChild("v3").GetComponent<Text>();
@@ -160,7 +163,7 @@ public class UGUI_GameRun : UIBase
         tx2.gameObject.SetActive(Single<Global>.m_Instance.IsDebug);
         tx3.gameObject.SetActive(Single<Global>.m_Instance.IsDebug);
         tips = resource.ExtFindChild("tips").GetComponent<Text>();
-        tipsBtv = new clTimerBetweenValue(3f, 1f);
+        tipsBtv = new clTimerBetweenValue(3f, 1f, 0f);
         // Tips are scaled by the factor VerticalScreenGetScaleRate returns for a 1080x1920
         // reference layout.
         float reScale = Extension.VerticalScreenGetScaleRate(1080f, 1920f);

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using UGUIAnimationSystem;
 
 public class UGUI_Help : UIBase
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using TallaFen.Sound;
 using Spine.Unity;
 
 public class UGUI_LevelChoose : UIBase

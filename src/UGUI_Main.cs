@@ -98,7 +98,7 @@ public class UGUI_Main : UIBase {
             Single<FadeManager>.m_Instance.StartFade(0.5f, () => {
                 Close();
                 Single<StageManager>.m_Instance.StartGame(Single<Global>.m_Instance.mGameMain.TestIndex);
-                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, StageManager.ModeType.StageMode);
+                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, null, 1f, StageManager.ModeType.StageMode);
             }, () => {
                 Single<StageManager>.m_Instance.BeginGame();
             });
@@ -124,7 +124,7 @@ public class UGUI_Main : UIBase {
             Single<FadeManager>.m_Instance.StartFade(0.5f, () => {
                 Close();
                 Single<StageManager>.m_Instance.StartEndlessGame();
-                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, StageManager.ModeType.EndlesMode);
+                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, null, 1f, StageManager.ModeType.EndlesMode);
                 Single<UGUIManager>.m_Instance.GetUI<UGUI_GameRun>("UGUI_GameRun").isAfterEnterUnlock = false;
             }, () => {
                 Single<StageManager>.m_Instance.BeginGame();
@@ -141,7 +141,7 @@ public class UGUI_Main : UIBase {
             Single<FadeManager>.m_Instance.StartFade(0.5f, () => {
                 Close();
                 Single<StageManager>.m_Instance.StartHurdleGame();
-                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, StageManager.ModeType.HurdleMode);
+                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, null, 1f, StageManager.ModeType.HurdleMode);
             }, () => {
                 Single<StageManager>.m_Instance.HurdleBeginGame();
             });
@@ -157,7 +157,7 @@ public class UGUI_Main : UIBase {
             Single<FadeManager>.m_Instance.StartFade(0.5f, () => {
                 Close();
                 Single<StageManager>.m_Instance.StartMarathonGame();
-                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, StageManager.ModeType.MarathonMode);
+                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, null, 1f, StageManager.ModeType.MarathonMode);
             }, () => {
                 Single<StageManager>.m_Instance.BeginGame();
             });
@@ -248,7 +248,7 @@ public class UGUI_Main : UIBase {
             Single<FadeManager>.m_Instance.StartFade(0.5f, () => {
                 Close();
                 Single<StageManager>.m_Instance.StartMarathonGame();
-                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, StageManager.ModeType.MarathonMode);
+                Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, null, 1f, StageManager.ModeType.MarathonMode);
             }, () => {
                 Single<StageManager>.m_Instance.BeginGame();
             });

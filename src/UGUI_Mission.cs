@@ -50,7 +50,7 @@ public class UGUI_Mission : UIBase {
                         ui.Close(true, false, null, 1f);
                         Single<UGUIManager>.m_Instance.CloseUI("UGUI_NewMain", true, false);
                         Single<StageManager>.m_Instance.StartEndlessGame();
-                        Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, StageManager.ModeType.EndlesMode);
+                        Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, null, 1f, StageManager.ModeType.EndlesMode);
                         Single<UGUIManager>.m_Instance.GetUI<UGUI_GameRun>("UGUI_GameRun").isAfterEnterUnlock = false;
                     }, () => {
                         Single<StageManager>.m_Instance.BeginGame();

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
-using Tween;
 using TallaFen.Tools.IAP;
 
 public class UGUI_NewMain : UIBase
@@ -51,7 +50,7 @@ public class UGUI_NewMain : UIBase
         });
 
         mDebug_FinishLevel.gameObject.SetActive(Global.isDebug);
-        ExtEvents.AttachUGUIOnClick(resource.ExtFindChild("setting").gameObject, (b) =>
+        Extension.AttachUGUIOnClick(resource.ExtFindChild("setting").gameObject, (b) =>
         {
             if(CheckIsLock())
                 return;
@@ -62,7 +61,7 @@ public class UGUI_NewMain : UIBase
         });
 
         
-        ExtEvents.AttachUGUIOnClick(resource.ExtFindChild("help").gameObject, (b) =>
+        Extension.AttachUGUIOnClick(resource.ExtFindChild("help").gameObject, (b) =>
         {
             if (CheckIsLock())
                 return;

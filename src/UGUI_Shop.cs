@@ -85,7 +85,7 @@ public class UGUI_Shop : UIBase
                     //使用
                     OpenBtnSound();
                     Single<Global>.m_Instance.mPlayerData.ChangeHero(id);
-                    Close(callBack: () =>
+                    Close(callback: () =>
                     {
                         if (comeFrom == 1)
                         {
@@ -165,7 +165,7 @@ public class UGUI_Shop : UIBase
             OpenBtnSound();
             // Same close path as selecting a hero: the caller given by comeFrom is unlocked once
             // the close finishes.
-            Close(callBack: () =>
+            Close(callback: () =>
              {
                  if (comeFrom == 1)
                  {

@@ -154,7 +154,7 @@ namespace TallaFen.Tools.Shop
 				}
 			}
 		}
-		public bool IsNoAds { get { return true; } set { mIsNoAds = value; } }
+		public bool IsNoAds { get { return mIsNoAds; } set { mIsNoAds = value; } }
 		public bool IsSoundOn { get; set; }
 		public string NoadsID { get { return m_NoadsID_Android; } }
 

@@ -5,7 +5,6 @@ namespace TallaFen.Tools.Shop.View
 	using System.Collections.Generic;
 	using System.Linq;
 	using UnityEngine;
-	using TallaFen.View;
 
 	public class ListControl : MonoBehaviour
 	{

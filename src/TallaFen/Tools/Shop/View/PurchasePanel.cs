@@ -4,7 +4,6 @@ namespace TallaFen.Tools.Shop.View
 	using UnityEngine;
 	using UnityEngine.UI;
 	using TallaFen.Tools.IAP;
-	using TallaFen.View;
 
 	public class PurchasePanel : ShopPanel
 	{

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using TallaFen.View;
 
 namespace TallaFen.Tools.Shop.View
 {

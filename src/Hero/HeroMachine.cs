@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class HeroMachine : FsmMachine
+{
+
+    public HeroMachine()
+    {
+    }
+
+    public override void Init()
+    {
+    }
+}

@@ -1,7 +1,0 @@
-using UnityEngine;
-
-public class StageConfig : MonoBehaviour 
-{
-    public float LeftBoardPos;
-    public float RightBoardPos;
-}
