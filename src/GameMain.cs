@@ -631,6 +631,7 @@ public class GameMain : MonoBehaviour {
         CoroutineHelper.Instance.DelayRunByFrame(5, () => {
             var rigid2d = HeroObj.AddComponent<Rigidbody2D>();
             rigid2d.constraints = RigidbodyConstraints2D.FreezeRotation;
+            Hero.StandOnGround();
             gameState = GameState.Gameing;
         });
 
