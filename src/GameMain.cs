@@ -643,6 +643,7 @@ public class GameMain : MonoBehaviour {
     {
         
         Single<Global>.m_Instance.mPlayerData.SaveData();
+        Single<Global>.m_Instance.mPlayerData.SaveMission();
     }
 
     void OnApplicationFocus(bool isFocus)
