@@ -22,7 +22,7 @@ public static class SceneBuilder
         GameObject shopObj = new GameObject("Shop");
         shopObj.AddComponent<AudioSource>();
         Shop shop = shopObj.AddComponent<Shop>();
-        shop.m_NoadsID_Android = "noads";
+        shop.m_NoadsID_Android = "com.telbetor.screamhero.noads";
         shop.m_PurchaseUI = Panel<PurchasePanel>(shopObj, "PurchasePanel");
         shop.m_LotteryUI = Panel<LotteryPanel>(shopObj, "LotteryPanel");
 
@@ -35,7 +35,7 @@ public static class SceneBuilder
         gameMain.HeroObj = new GameObject("hero");
         gameMain.HeroObj.layer = LayerMask.NameToLayer("hero");
         gameMain.HeroObj.transform.SetParent(gameMain.HeroRoot.transform);
-        gameMain.HeroObj.AddComponent<Spine.Unity.SkeletonAnimation>();
+        gameMain.mHeroSk = gameMain.HeroObj.AddComponent<Spine.Unity.SkeletonAnimation>();
         gameMain.HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
         gameMain.HeroObj.AddComponent<MeshRenderer>();
 

@@ -107,7 +107,7 @@ public class clTimerBetweenValue
     {
         if (mbIsFinished)
         {
-            return mfEndValue;
+            return mfBeginValue;
         }
 
         mfCurTime += _fSecTime;
@@ -196,7 +196,7 @@ public class clTimerBetweenValue
     {
         if (mbIsFinished)
         {
-            return mvEndValue;
+            return mvBeginValue;
         }
 
         mfCurTime += _fSecTime;

@@ -237,7 +237,7 @@ namespace TallaFen.Tools.Shop
             string price = Cryptography.DES.DESDecrypt( pEncryptedPrice );
             try
             {
-                priceNumber = Convert.ToInt32( price );
+                priceNumber = int.Parse( price );
             }
             catch{}
             return priceNumber % 2 == 0;
