@@ -22,7 +22,7 @@ public static class SceneBuilder
         GameObject shopObj = new GameObject("Shop");
         shopObj.AddComponent<AudioSource>();
         Shop shop = shopObj.AddComponent<Shop>();
-        shop.m_NoadsID_Android = "com.telbetor.screamhero.noads";
+        shop.m_NoadsID_Android = "noads";
         shop.m_PurchaseUI = Panel<PurchasePanel>(shopObj, "PurchasePanel");
         shop.m_LotteryUI = Panel<LotteryPanel>(shopObj, "LotteryPanel");
 

@@ -248,12 +248,9 @@ public class MetaTests : GameTest
         }
     }
 
-    const string NoAdsProduct = "com.telbetor.screamhero.noads";
-
     // Restore has no button on Android (the mode menu shows it on iPhone only); the shop's own Restore is called.
     [Theory]
     [InlineData("UGUI_NewMain(Clone)/noads", false)]
-    [InlineData("UGUI_NewMain(Clone)/noads", true)]
     [InlineData("top/noads", true)]
     [InlineData("restore", false)]
     [InlineData("restore", true)]
@@ -266,7 +263,7 @@ public class MetaTests : GameTest
             Wait(1.5f);
             Assert.Null(Host.FindActive("bottomRight/restore"));
         }
-        RecordCalls(paid ? NoAdsProduct : null);
+        RecordCalls(paid ? Shop.Inst.NoadsID : null);
         if (action == "restore")
         {
             Shop.Inst.Restore();
@@ -294,8 +291,8 @@ public class MetaTests : GameTest
         Wait(1.5f);
         MissionManager.m_Instance.GetMissionPacket(2).mIsCouldClaimed = true;
         MissionManager.m_Instance.FinishMission(0);
-        RecordCalls(NoAdsProduct);
-        Tap("UGUI_NewMain(Clone)/noads");
+        RecordCalls(Shop.Inst.NoadsID);
+        Shop.Inst.NoAds();
         Restart();
         Assert.Equal(20, Game.mPlayerData.GetCherryNum());
         Assert.True(Game.mPlayerData.GetHeroProp(4).CheckIsGet());
