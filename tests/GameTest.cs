@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -44,6 +45,20 @@ public abstract class GameTest : IDisposable
         EngineLoop.Quit();
         ResetStatics();
         return Boot();
+    }
+
+    // The main screen after the first start, with the help closed (which lets the microphone start).
+    protected void Home()
+    {
+        Boot();
+        Wait(1.5f);
+        Tap("UGUI_Help(Clone)/board/back");
+        Wait(3f);
+    }
+
+    protected static string TextAt(string path)
+    {
+        return Host.FindActive(path).GetComponent<Text>().text;
     }
 
     protected static Global Game

@@ -31,29 +31,16 @@ public class MetaTests : GameTest
         GameObject.Find("SDKCallBack").SendMessage("purchaseCallBack", string.Join(":::::", product, state, "USD", "$0.99", "order", "sig"));
     }
 
-    // First start, help closed: the main screen is ready for taps.
-    void BootHome()
-    {
-        Boot();
-        Tap("board/back");
-        Wait(1.5f);
-    }
-
     // Levels 1-5 done (endless and missions unlocked), started again on that save.
     void BootUnlocked()
     {
-        BootHome();
+        Home();
         for (int i = 1; i <= 5; i++)
         {
             Game.mPlayerData.CompleteStage(i);
         }
         Game.mPlayerData.SaveData();
         Restart();
-    }
-
-    static string TextAt(string path)
-    {
-        return Host.FindActive(path).GetComponent<Text>().text;
     }
 
     // An endless run started from a mission's GO button: eats the given number of cherries, then jumps into a gap.
@@ -77,7 +64,7 @@ public class MetaTests : GameTest
     [Fact]
     public void ShopBuysHeroWithCherriesAndRefusesWithout()
     {
-        BootHome();
+        Home();
         Game.mPlayerData.AddCherryNum(60);
         Tap("shop");
         Wait(1.5f);
@@ -97,7 +84,7 @@ public class MetaTests : GameTest
     [InlineData(140, false)]
     public void ShopRedPointFollowsTheNextAffordableHero(int cherries, bool redPoint)
     {
-        BootHome();
+        Home();
         Game.mPlayerData.AddCherryNum(cherries);
         Tap("shop");
         Wait(1.5f);
@@ -110,7 +97,7 @@ public class MetaTests : GameTest
     [InlineData(2, 3, "twitter")]
     public void SocialTileUnlocksHeroAfterTheVisit(int tile, int heroId, string call)
     {
-        BootHome();
+        Home();
         Tap("shop");
         Wait(1.5f);
         RecordCalls();
@@ -124,7 +111,7 @@ public class MetaTests : GameTest
     [Fact]
     public void OwnedHeroTileSelectsHeroAndClosesShop()
     {
-        BootHome();
+        Home();
         Game.mPlayerData.UnLockHero(4);
         Tap("shop");
         Wait(1.5f);
@@ -141,7 +128,7 @@ public class MetaTests : GameTest
     [Fact]
     public void ShopVideoAddsTwentyCherries()
     {
-        BootHome();
+        Home();
         Tap("shop");
         Wait(1.5f);
         Tap("Content/awardVideo");
@@ -234,7 +221,7 @@ public class MetaTests : GameTest
     [InlineData("dianzan", "faceBook")]
     public void MainScreenLinksCallTheNativeLayer(string button, string call)
     {
-        BootHome();
+        Home();
         Game.mPlayerData.UpdateBestModeScore(StageManager.ModeType.EndlesMode, 42);
         RecordCalls();
         Tap("UGUI_NewMain(Clone)/" + button);
@@ -256,7 +243,7 @@ public class MetaTests : GameTest
     [InlineData("restore", true)]
     public void NoAdsPurchaseAndRestoreRemoveAdsOnlyWhenPaid(string action, bool paid)
     {
-        BootHome();
+        Home();
         if (!action.StartsWith("UGUI_NewMain"))
         {
             UGUIManager.m_Instance.OpenUI<UGUI_Main>("UGUI_Main");
@@ -282,7 +269,7 @@ public class MetaTests : GameTest
     [Fact]
     public void PlayerDataMissionsAndShopConfigSurviveRestart()
     {
-        BootHome();
+        Home();
         Game.mPlayerData.AddCherryNum(70);
         Tap("shop");
         Wait(1.5f);
@@ -321,7 +308,7 @@ public class MetaTests : GameTest
     [InlineData(false, 2)]
     public void TipShowsItsTextRisesAndVanishes(bool removeOthers, int shown)
     {
-        BootHome();
+        Home();
         TipsManager.m_Instance.Add("first");
         TipsManager.m_Instance.Add("second", 1.2f, removeOthers);
         Wait(0.05f);

@@ -8,15 +8,6 @@ using Xunit;
 // Helpers of PlayTests and ModeTests: the way a player reaches a running game.
 public abstract class PlayTest : GameTest
 {
-    // The main screen after the first start, with the help closed (which lets the microphone start).
-    protected void Home()
-    {
-        Boot();
-        Wait(1.5f);
-        Tap("UGUI_Help(Clone)/board/back");
-        Wait(3f);
-    }
-
     // Level select from the main screen, then a level; returns once the stage runs.
     protected static void StartLevel(int level)
     {
@@ -42,11 +33,6 @@ public abstract class PlayTest : GameTest
     protected static T UI<T>(string name) where T : UIBase
     {
         return Single<UGUIManager>.m_Instance.GetUI<T>(name);
-    }
-
-    protected static string TextAt(string path)
-    {
-        return Host.FindActive(path).GetComponent<Text>().text;
     }
 
     protected static string TipText()

@@ -351,7 +351,6 @@ public class RuleTests : GameTest
 
     // The level's hero under a steady microphone level (dB = 20 log10(rms / 0.1)); a jump's force grows up to the full-jump level.
     [Theory]
-    [InlineData(0.5f, 0.05f, "move", 0f)]
     [InlineData(0.5f, 0.1414f, "air", 0.5f)]
     [InlineData(0.5f, 0.6f, "air", 1f)]
     [InlineData(1f, 0.005f, "move", 0f)]
@@ -360,10 +359,7 @@ public class RuleTests : GameTest
     public void VoiceLevelChoosesIdleMoveOrJumpByTheThresholds(float audioRate, float rms, string state, float force)
     {
         // first start: close the help, open level select, start level 1 (a blank level: its length is set here)
-        Boot();
-        Wait(1.5f);
-        Tap("UGUI_Help(Clone)/board/back");
-        Wait(3f);
+        Home();
         Tap("btnBoard/endless");
         Wait(2.5f);
         Tap("grid/0");

@@ -51,11 +51,6 @@ public class ToolTests : GameTest
         };
     }
 
-    static string TextAt(string path)
-    {
-        return Host.FindActive(path).GetComponent<Text>().text;
-    }
-
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
