@@ -4,6 +4,7 @@ public class HeroStateJump : HeroStateBase
 {
     public float minJumpSpeed;
     public float maxJumpSpeed;
+    public string airStateName;
 
     public HeroStateJump(Hero _hero, HeroMachine _host)
     {
@@ -12,6 +13,7 @@ public class HeroStateJump : HeroStateBase
         m_StateType = StateType.Jump;
         minJumpSpeed = 4.43f;           //小跳，约1个单位高
         maxJumpSpeed = 7.7889442f;      //满跳，与无尽模式平台计算一致
+        airStateName = "air";
     }
 
     public override void OnEnter(params object[] pParas)
@@ -22,6 +24,6 @@ public class HeroStateJump : HeroStateBase
         {
             m_Hero.m_Rigidbody.velocity = new Vector2(0, Mathf.Lerp(minJumpSpeed, maxJumpSpeed, rate));
         }
-        m_Hero.ChangeState("air");
+        m_Hero.ChangeState(airStateName);
     }
 }

@@ -21,6 +21,11 @@ public class HeroStateMove : HeroStateBase
     public override void Update(float pDeltaTime)
     {
         m_Hero.StandOnGround();
-        m_Hero.m_HeroModel.transform.Translate(Vector2.right * (moveSpeed * pDeltaTime), Space.World);
+        m_Hero.m_HeroModel.transform.Translate(Vector2.right * (moveSpeed * GetSpeedRate() * pDeltaTime), Space.World);
+    }
+
+    public virtual float GetSpeedRate()
+    {
+        return 1f;
     }
 }
