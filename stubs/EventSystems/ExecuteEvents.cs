@@ -12,41 +12,6 @@ namespace UnityEngine.EventSystems
             get { return (h, d) => h.OnPointerClick((PointerEventData)d); }
         }
 
-        public static EventFunction<IPointerDownHandler> pointerDownHandler
-        {
-            get { return (h, d) => h.OnPointerDown((PointerEventData)d); }
-        }
-
-        public static EventFunction<IPointerUpHandler> pointerUpHandler
-        {
-            get { return (h, d) => h.OnPointerUp((PointerEventData)d); }
-        }
-
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler
-        {
-            get { return (h, d) => h.OnPointerEnter((PointerEventData)d); }
-        }
-
-        public static EventFunction<IPointerExitHandler> pointerExitHandler
-        {
-            get { return (h, d) => h.OnPointerExit((PointerEventData)d); }
-        }
-
-        public static EventFunction<IBeginDragHandler> beginDragHandler
-        {
-            get { return (h, d) => h.OnBeginDrag((PointerEventData)d); }
-        }
-
-        public static EventFunction<IDragHandler> dragHandler
-        {
-            get { return (h, d) => h.OnDrag((PointerEventData)d); }
-        }
-
-        public static EventFunction<IEndDragHandler> endDragHandler
-        {
-            get { return (h, d) => h.OnEndDrag((PointerEventData)d); }
-        }
-
         // Like Unity: only handlers on an object active in the hierarchy, and only enabled behaviours.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
