@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.BaseEventData/PointerEventData: the data a pointer event carries (set by the host).
+// Stand-in for UnityEngine.EventSystems.BaseEventData/PointerEventData: the event a pointer handler receives (the game reads none of its data).
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData
@@ -13,23 +13,8 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public Vector2 position { get; set; }
-
-        public Vector2 delta { get; set; }
-
-        public Vector2 pressPosition { get; set; }
-
-        public InputButton button { get; set; }
     }
 }

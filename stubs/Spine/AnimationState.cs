@@ -18,11 +18,7 @@ namespace Spine
 
     public class TrackEntry
     {
-        public int TrackIndex { get; internal set; }
-
         public Animation Animation { get; internal set; }
-
-        public bool Loop { get; set; }
 
         public float Delay { get; set; }
 
@@ -34,34 +30,6 @@ namespace Spine
 
         public TrackEntry Next { get; internal set; }
 
-        public event AnimationState.TrackEntryDelegate Start;
-        public event AnimationState.TrackEntryDelegate End;
-        public event AnimationState.TrackEntryDelegate Complete;
-
-        internal void OnStart()
-        {
-            if (Start != null)
-            {
-                Start(this);
-            }
-        }
-
-        internal void OnEnd()
-        {
-            if (End != null)
-            {
-                End(this);
-            }
-        }
-
-        internal void OnComplete()
-        {
-            if (Complete != null)
-            {
-                Complete(this);
-            }
-        }
-
         public override string ToString()
         {
             return Animation == null ? "<none>" : Animation.Name;
@@ -70,14 +38,8 @@ namespace Spine
 
     public class AnimationState
     {
-        public delegate void TrackEntryDelegate(TrackEntry trackEntry);
-
         // Every animation lasts this long: the stand-in has no skeleton data to read durations from.
         public const float NominalDuration = 1f;
-
-        public event TrackEntryDelegate Start;
-        public event TrackEntryDelegate End;
-        public event TrackEntryDelegate Complete;
 
         private List<TrackEntry> m_Tracks = new List<TrackEntry>();
 
@@ -99,11 +61,9 @@ namespace Spine
             if (current != null)
             {
                 current.Next = null;
-                EndEntry(current);
             }
             TrackEntry entry = NewEntry(trackIndex, animationName, loop, 0f);
             SetCurrent(trackIndex, entry);
-            StartEntry(entry);
             return entry;
         }
 
@@ -115,7 +75,6 @@ namespace Spine
             {
                 TrackEntry first = NewEntry(trackIndex, animationName, loop, delay);
                 SetCurrent(trackIndex, first);
-                StartEntry(first);
                 return first;
             }
             while (last.Next != null)
@@ -147,11 +106,9 @@ namespace Spine
                 return;
             }
             m_Tracks[trackIndex] = null;
-            EndEntry(current);
         }
 
-        // Advances every track: Complete at each end of the animation (each loop), then the queued entry
-        // takes over once its delay has passed; a track ends at TrackEnd.
+        // Advances every track: the queued entry takes over once its delay has passed; a track ends at TrackEnd.
         public void Update(float delta)
         {
             delta *= TimeScale;
@@ -162,24 +119,12 @@ namespace Spine
                 {
                     continue;
                 }
-                float before = entry.TrackTime;
                 entry.TrackTime += delta * entry.TimeScale;
-                float duration = entry.Animation.Duration;
-                if (duration > 0f && (int)(entry.TrackTime / duration) > (int)(before / duration) && (entry.Loop || before < duration))
-                {
-                    entry.OnComplete();
-                    if (Complete != null)
-                    {
-                        Complete(entry);
-                    }
-                }
                 if (entry.Next != null && entry.TrackTime >= entry.Next.Delay)
                 {
                     TrackEntry next = entry.Next;
                     next.TrackTime = entry.TrackTime - next.Delay;
                     SetCurrent(i, next);
-                    EndEntry(entry);
-                    StartEntry(next);
                 }
                 else if (entry.TrackTime >= entry.TrackEnd)
                 {
@@ -191,9 +136,7 @@ namespace Spine
         private TrackEntry NewEntry(int trackIndex, string animationName, bool loop, float delay)
         {
             TrackEntry entry = new TrackEntry();
-            entry.TrackIndex = trackIndex;
             entry.Animation = new Animation(animationName, NominalDuration);
-            entry.Loop = loop;
             entry.Delay = delay;
             entry.TrackEnd = float.MaxValue;
             entry.TimeScale = 1f;
@@ -207,24 +150,6 @@ namespace Spine
                 m_Tracks.Add(null);
             }
             m_Tracks[trackIndex] = entry;
-        }
-
-        private void StartEntry(TrackEntry entry)
-        {
-            entry.OnStart();
-            if (Start != null)
-            {
-                Start(entry);
-            }
-        }
-
-        private void EndEntry(TrackEntry entry)
-        {
-            entry.OnEnd();
-            if (End != null)
-            {
-                End(entry);
-            }
         }
     }
 }

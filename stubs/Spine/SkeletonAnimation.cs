@@ -30,32 +30,6 @@ namespace Spine.Unity
 
         [SerializeField] private string _animationName;
 
-        public Spine.AnimationState AnimationState
-        {
-            get { return state; }
-        }
-
-        public string AnimationName
-        {
-            get
-            {
-                TrackEntry entry = state.GetCurrent(0);
-                return entry == null ? null : entry.Animation.Name;
-            }
-            set
-            {
-                _animationName = value;
-                if (string.IsNullOrEmpty(value))
-                {
-                    state.ClearTrack(0);
-                }
-                else
-                {
-                    state.SetAnimation(0, value, loop);
-                }
-            }
-        }
-
         // Overwriting starts over: the tracks are cleared and the starting animation set again.
         public override void Initialize(bool overwrite)
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.CanvasGroup: group alpha (kept in 0..1), interactable and blocksRaycasts.
+// Stand-in for UnityEngine.CanvasGroup: group alpha (kept in 0..1).
 namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
@@ -10,9 +10,5 @@ namespace UnityEngine
             get { return m_Alpha; }
             set { m_Alpha = Mathf.Clamp01(value); }
         }
-
-        public bool interactable = true;
-
-        public bool blocksRaycasts = true;
     }
 }

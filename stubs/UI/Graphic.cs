@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.UI.Graphic/MaskableGraphic: the base of UI visuals, keeping color, material and raycastTarget.
+// Stand-in for UnityEngine.UI.Graphic/MaskableGraphic: the base of UI visuals, keeping color and material.
 namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-
-        public bool raycastTarget = true;
 
         private Material m_Material;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Slider: a value kept within minValue..maxValue; onValueChanged fires when it changes.
+// Stand-in for UnityEngine.UI.Slider: a value kept within 0..1; onValueChanged fires when it changes.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -14,18 +14,6 @@ namespace UnityEngine.UI
         private float m_MinValue = 0f;
         private float m_MaxValue = 1f;
         private float m_Value = 0f;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value); }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; Set(m_Value); }
-        }
 
         public float value
         {

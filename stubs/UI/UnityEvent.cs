@@ -16,11 +16,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Calls.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             m_Calls.Clear();
@@ -42,16 +37,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             m_Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_Calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
         }
 
         public void Invoke(T0 arg0)

@@ -11,16 +11,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
 
-        public void Play(string stateName)
-        {
-            Play(stateName, -1, 0f);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, 0f);
-        }
-
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_State = stateName;
@@ -59,11 +49,6 @@ namespace UnityEngine
         public float normalizedTime
         {
             get { return m_NormalizedTime; }
-        }
-
-        public float length
-        {
-            get { return 1f; }
         }
     }
 }

@@ -16,11 +16,6 @@ namespace UnityEngine
             get { return SystemLanguage.English; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return true; }
-        }
-
         public static string persistentDataPath
         {
             get
@@ -40,17 +35,9 @@ namespace UnityEngine
             get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar); }
         }
 
-        public static int targetFrameRate { get; set; } = -1;
-
         public static void OpenURL(string url)
         {
             Debug.Log("Application.OpenURL: " + url);
-        }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-            EngineLoop.Quit();
         }
 
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
@@ -61,20 +48,13 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 
     public enum UserAuthorization
     {
-        WebCam = 1,
-        Microphone = 2
+        WebCam = 1
     }
 
     public enum SystemLanguage
@@ -120,7 +100,6 @@ namespace UnityEngine
         Vietnamese = 39,
         ChineseSimplified = 40,
         ChineseTraditional = 41,
-        Unknown = 42,
-        Hungarian = 18
+        Unknown = 42
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public int samples { get; internal set; }
         public int frequency { get; internal set; }
-        public int channels { get; internal set; } = 1;
 
         public float length
         {
@@ -23,16 +22,6 @@ namespace UnityEngine
             clip.name = name;
             clip.frequency = 44100;
             clip.samples = 44100;
-            return clip;
-        }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            clip.samples = lengthSamples;
-            clip.channels = channels;
-            clip.frequency = frequency;
             return clip;
         }
 
@@ -55,24 +44,15 @@ namespace UnityEngine
         float m_Time;
         bool m_Playing;
         bool m_Paused;
-        float m_OneShotLeft;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying
         {
-            get { return (m_Playing && !m_Paused) || m_OneShotLeft > 0f; }
-        }
-
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = value; }
+            get { return m_Playing && !m_Paused; }
         }
 
         public void Play()
@@ -82,25 +62,11 @@ namespace UnityEngine
             m_Paused = false;
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null)
-            {
-                m_OneShotLeft = Mathf.Max(m_OneShotLeft, clip.length / Mathf.Abs(pitch));
-            }
-        }
-
         public void Stop()
         {
             m_Playing = false;
             m_Paused = false;
             m_Time = 0f;
-            m_OneShotLeft = 0f;
         }
 
         public void Pause()
@@ -108,15 +74,9 @@ namespace UnityEngine
             m_Paused = true;
         }
 
-        public void UnPause()
-        {
-            m_Paused = false;
-        }
-
         void IEngineTick.Tick()
         {
             float dt = Time.unscaledDeltaTime;
-            m_OneShotLeft = Mathf.Max(0f, m_OneShotLeft - dt);
             if (!m_Playing || m_Paused || clip == null)
             {
                 return;
@@ -139,7 +99,5 @@ namespace UnityEngine
 
     public sealed class AudioListener : Behaviour
     {
-        public static bool pause { get; set; }
-        public static float volume { get; set; } = 1f;
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
         static Camera s_Main;
 
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
 
         public static Camera main
         {
@@ -19,11 +18,6 @@ namespace UnityEngine
                 }
                 return s_Main;
             }
-        }
-
-        public float aspect
-        {
-            get { return (float)Screen.width / Screen.height; }
         }
 
         public float nearClipPlane { get; set; } = 0.3f;
@@ -62,11 +56,6 @@ namespace UnityEngine
         public static int height
         {
             get { return 1280; }
-        }
-
-        public static float dpi
-        {
-            get { return 320f; }
         }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
         static List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
         static float s_FixedAccumulator;
 
-        public static bool HasQuit { get; private set; }
-
         // Every live object of the scene (not the assets loaded by Resources).
         public static IEnumerable<GameObject> AllObjects
         {
@@ -31,7 +29,6 @@ namespace UnityEngine
             s_Objects.Clear();
             s_DestroyQueue.Clear();
             s_FixedAccumulator = 0f;
-            HasQuit = false;
             Time.Reset();
             Random.Reset();
             Input.ClearAll();
@@ -66,7 +63,6 @@ namespace UnityEngine
             {
                 s_FixedAccumulator -= Time.fixedDeltaTime;
                 Time.m_InFixedStep = true;
-                Time.fixedTime += Time.fixedDeltaTime;
                 SendToStarted("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
                 Time.m_InFixedStep = false;
@@ -137,7 +133,6 @@ namespace UnityEngine
                 }
             }
             PlayerPrefs.Save();
-            HasQuit = true;
         }
 
         internal static void Register(GameObject go)

@@ -25,10 +25,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false, false, components)
-        {
-        }
-
         internal GameObject(string name, bool placeholder, bool asset, params Type[] components)
         {
             this.name = name;
@@ -86,11 +82,6 @@ namespace UnityEngine
             get { return !m_Asset; }
         }
 
-        public GameObject[] children
-        {
-            get { return transform.m_Children.Select(c => c.m_GameObject).ToArray(); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value)
@@ -99,11 +90,6 @@ namespace UnityEngine
             }
             m_ActiveSelf = value;
             EngineLoop.Refresh(this);
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public static GameObject Find(string name)
@@ -225,11 +211,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return m_Components.FirstOrDefault(c => c.GetType().Name == type && !c.m_Destroyed);
-        }
-
         public T[] GetComponents<T>()
         {
             return GetComponents(typeof(T)).Cast<T>().ToArray();
@@ -238,21 +219,6 @@ namespace UnityEngine
         public Component[] GetComponents(Type type)
         {
             return m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            Component found = GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-            if (found == null && m_Placeholder && Placeholders.CanAdd(type))
-            {
-                return AddComponent(type, true);
-            }
-            return found;
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -280,19 +246,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.m_Parent)
-            {
-                Component c = t.m_GameObject.m_Components.FirstOrDefault(x => x is T && !x.m_Destroyed);
-                if (c != null)
-                {
-                    return (T)(object)c;
-                }
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
@@ -308,34 +261,10 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy)
-            {
-                return;
-            }
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in transform.m_Children.ToList())
-            {
-                child.m_GameObject.BroadcastMessage(methodName, value, options);
-            }
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
     }
 
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
+        RequireReceiver = 0
     }
 }

@@ -47,16 +47,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static object Call(Component target, string name, object[] args)
-        {
-            MethodInfo m = Find(target.GetType(), name);
-            if (m == null)
-            {
-                return null;
-            }
-            return Invoke(target, m, m.GetParameters().Length == 0 ? null : args);
-        }
-
         static object Invoke(Component target, MethodInfo m, object[] args)
         {
             try

@@ -11,11 +11,6 @@ namespace UnityEngine
         static int s_FedRate;
         static Dictionary<string, KeyValuePair<AudioClip, float>> s_Recording = new Dictionary<string, KeyValuePair<AudioClip, float>>();
 
-        public static string[] devices
-        {
-            get { return new string[] { "Microphone" }; }
-        }
-
         // Host: the microphone hears this WAV file, looped; null is silence.
         public static void Feed(string wavPath)
         {

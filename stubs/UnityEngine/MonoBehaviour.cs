@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: Invoke, coroutines (null, WaitForSeconds, WaitForEndOfFrame, nested), print; its messages are run by EngineLoop.
+// Stand-in for UnityEngine.MonoBehaviour: Invoke, coroutines (null, WaitForEndOfFrame, nested); its messages are run by EngineLoop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,29 +10,9 @@ namespace UnityEngine
         [NoCopy] internal List<Coroutine> m_Coroutines = new List<Coroutine>();
         [NoCopy] internal List<InvokeCall> m_Invokes = new List<InvokeCall>();
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         public void Invoke(string methodName, float time)
         {
             m_Invokes.Add(new InvokeCall(methodName, Time.time + time, -1f));
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            m_Invokes.Add(new InvokeCall(methodName, Time.time + time, repeatRate));
-        }
-
-        public void CancelInvoke()
-        {
-            m_Invokes.Clear();
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            m_Invokes.RemoveAll(i => i.m_Method == methodName);
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -46,25 +26,6 @@ namespace UnityEngine
             m_Coroutines.Add(co);
             co.Step();
             return co;
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            object[] args = value == null ? new object[0] : new object[] { value };
-            Coroutine co = StartCoroutine((IEnumerator)Messages.Call(this, methodName, args));
-            if (co != null)
-            {
-                co.m_MethodName = methodName;
-            }
-            return co;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Stop();
-            }
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -145,7 +106,6 @@ namespace UnityEngine
         internal string m_MethodName;
         Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         object m_Wait;
-        float m_WaitUntil;
         internal bool m_Done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -153,11 +113,6 @@ namespace UnityEngine
             m_Owner = owner;
             m_Root = routine;
             m_Stack.Push(routine);
-        }
-
-        internal bool waitsForEndOfFrame
-        {
-            get { return m_Wait is WaitForEndOfFrame; }
         }
 
         internal void Stop()
@@ -180,10 +135,6 @@ namespace UnityEngine
             if (endOfFrame)
             {
                 return false;
-            }
-            if (m_Wait is WaitForSeconds)
-            {
-                return Time.time >= m_WaitUntil;
             }
             if (m_Wait is Coroutine)
             {
@@ -230,11 +181,7 @@ namespace UnityEngine
                     continue;
                 }
                 m_Wait = current;
-                if (current is WaitForSeconds)
-                {
-                    m_WaitUntil = Time.time + ((WaitForSeconds)current).m_Seconds;
-                }
-                else if (current is Coroutine && ((Coroutine)current).m_Done)
+                if (current is Coroutine && ((Coroutine)current).m_Done)
                 {
                     continue;
                 }
@@ -251,70 +198,12 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float m_Seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_Seconds = seconds;
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_End = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_End < 0f)
-                {
-                    m_End = Time.realtimeSinceStartup + waitTime;
-                }
-                return Time.realtimeSinceStartup < m_End;
-            }
-        }
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-        public float progress { get; internal set; } = 1f;
     }
 }

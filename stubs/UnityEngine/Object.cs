@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.Object: name, destroyed-is-null semantics, Destroy, Instantiate (copies a hierarchy), DontDestroyOnLoad.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -81,51 +79,9 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
         public static Object Instantiate(Object original)
         {
             return Instantiate(original, null, true);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            Object copy = Instantiate(original, parent, true);
-            GameObject go = ObjectCopier.GameObjectOf(copy);
-            if (go != null)
-            {
-                go.transform.position = position;
-                go.transform.rotation = rotation;
-            }
-            return copy;
         }
 
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
@@ -135,45 +91,6 @@ namespace UnityEngine
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
             return ObjectCopier.Copy(original, parent, instantiateInWorldSpace);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in EngineLoop.AllObjects)
-            {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                if (type.IsAssignableFrom(typeof(GameObject)))
-                {
-                    found.Add(go);
-                }
-                foreach (Component c in go.m_Components)
-                {
-                    if (type.IsInstanceOfType(c))
-                    {
-                        found.Add(c);
-                    }
-                }
-            }
-            return found.ToArray();
         }
     }
 

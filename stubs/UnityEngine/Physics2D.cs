@@ -35,31 +35,12 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public bool simulated { get; set; } = true;
         public RigidbodyConstraints2D constraints { get; set; }
         public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
-        public float rotation
-        {
-            get { return transform.eulerAngles.z; }
-            set { transform.eulerAngles = new Vector3(0f, 0f, value); }
-        }
 
         public void AddForce(Vector2 force)
         {
@@ -97,25 +78,15 @@ namespace UnityEngine
             }
             velocity = v;
             transform.position += (Vector3)(v * dt);
-            if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0)
-            {
-                angularVelocity = 0f;
-            }
-            else if (angularVelocity != 0f)
-            {
-                rotation += angularVelocity * dt;
-            }
         }
     }
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
     }
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
     }
 
     // What OnCollisionEnter2D and friends receive; built by whoever delivers the collision.
@@ -131,11 +102,6 @@ namespace UnityEngine
         public GameObject gameObject { get; private set; }
         public Collider2D collider { get; private set; }
         public Rigidbody2D rigidbody { get; private set; }
-
-        public Transform transform
-        {
-            get { return gameObject.transform; }
-        }
     }
 
     public struct LayerMask
@@ -147,8 +113,6 @@ namespace UnityEngine
             "Ground", "Trap", "End", "Upside", "Fan", "MaraGround", "hero", "EndlessFirst"
         };
 
-        public int value { get; set; }
-
         public static string LayerToName(int layer)
         {
             return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
@@ -157,18 +121,6 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(s_Names, layerName);
-        }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask = new LayerMask();
-            mask.value = intVal;
-            return mask;
         }
     }
 
@@ -181,18 +133,14 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic = 0,
-        Kinematic = 1,
         Static = 2
     }
 
     [Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0,
         FreezePositionX = 1,
         FreezePositionY = 2,
-        FreezePosition = 3,
-        FreezeRotation = 4,
-        FreezeAll = 7
+        FreezeRotation = 4
     }
 }

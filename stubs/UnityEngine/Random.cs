@@ -5,11 +5,6 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random(12345);
 
-        public static float value
-        {
-            get { return (float)s_Random.NextDouble(); }
-        }
-
         internal static void Reset()
         {
             s_Random = new System.Random(12345);

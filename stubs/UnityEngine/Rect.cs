@@ -16,15 +16,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Vector2 position { get { return new Vector2(x, y); } }
-        public Vector2 size { get { return new Vector2(width, height); } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
-        }
-
         public override string ToString()
         {
             return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);

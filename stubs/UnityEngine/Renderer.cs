@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         Material m_Material;
 
-        public bool enabled { get; set; } = true;
-
         public Material material
         {
             get
@@ -23,7 +21,6 @@ namespace UnityEngine
         public Material[] materials
         {
             get { return new Material[] { material }; }
-            set { material = value.Length > 0 ? value[0] : null; }
         }
     }
 
@@ -34,6 +31,5 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 }

@@ -41,11 +41,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return new T[0];
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             return new AsyncOperation();
@@ -115,23 +110,10 @@ namespace UnityEngine
     {
         byte[] m_Bytes;
 
-        public TextAsset() : this("", new byte[0])
-        {
-        }
-
-        public TextAsset(string text) : this("", System.Text.Encoding.UTF8.GetBytes(text))
-        {
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
             m_Bytes = bytes;
-        }
-
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
         }
 
         // The text without a UTF-8 byte order mark, as Unity gives it.
@@ -152,15 +134,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            return (ScriptableObject)Activator.CreateInstance(type, true);
-        }
     }
 
     public class AnimationCurve

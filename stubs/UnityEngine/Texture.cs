@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Texture, Texture2D, WebCamTexture and Sprite: blank pictures of a size; EncodeToPNG gives a valid blank PNG.
-using System;
 using System.IO;
 using System.IO.Compression;
 
@@ -27,23 +26,8 @@ namespace UnityEngine
         {
         }
 
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-        }
-
         public void Apply()
         {
-        }
-
-        public bool LoadImage(byte[] data)
-        {
-            if (data == null || data.Length < 24 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G')
-            {
-                return false;
-            }
-            width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-            height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-            return true;
         }
 
         // A PNG of transparent black pixels at the texture's size.
@@ -117,12 +101,6 @@ namespace UnityEngine
 
     public sealed class WebCamTexture : Texture
     {
-        public WebCamTexture()
-        {
-            width = 640;
-            height = 480;
-        }
-
         public WebCamTexture(int requestedWidth, int requestedHeight)
         {
             width = requestedWidth;
@@ -142,11 +120,6 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
-        }
-
-        public void Pause()
-        {
-            isPlaying = false;
         }
 
         public void Stop()
@@ -182,11 +155,6 @@ namespace UnityEngine
             return sprite;
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return Create(texture, rect, pivot);
-        }
-
         internal static Sprite Blank(string name)
         {
             Sprite sprite = Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));
@@ -198,9 +166,6 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGB24 = 3
     }
 }

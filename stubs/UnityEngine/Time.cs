@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -38,7 +37,6 @@ namespace UnityEngine
             time = 0f;
             unscaledTime = 0f;
             unscaledDeltaTime = 0f;
-            fixedTime = 0f;
             s_DeltaTime = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;

@@ -19,11 +19,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get { return m_Parent == null ? this : m_Parent.root; }
-        }
-
         public int childCount
         {
             get { return m_Children.Count; }
@@ -33,12 +28,6 @@ namespace UnityEngine
         {
             get { return m_LocalPosition; }
             set { m_LocalPosition = value; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
         }
 
         public Vector3 localScale
@@ -65,30 +54,9 @@ namespace UnityEngine
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
         }
 
         public Vector3 TransformPoint(Vector3 point)
@@ -134,16 +102,6 @@ namespace UnityEngine
                 m_LocalScale = new Vector3(ps.x == 0f ? 0f : scale.x / ps.x, ps.y == 0f ? 0f : scale.y / ps.y, ps.z == 0f ? 0f : scale.z / ps.z);
             }
             EngineLoop.Refresh(m_GameObject);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
         }
 
         public void Translate(Vector3 translation, Space relativeTo)
@@ -252,11 +210,6 @@ namespace UnityEngine
                 sizeDelta += offset;
                 anchoredPosition += Vector2.Scale(offset, pivot);
             }
-        }
-
-        public Rect rect
-        {
-            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
         }
     }
 
