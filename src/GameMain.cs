@@ -666,6 +666,7 @@ public class GameMain : MonoBehaviour {
             }
 
             Single<Global>.m_Instance.mPlayerData.SaveData();
+            Single<Global>.m_Instance.mPlayerData.SaveMission();
         }
         else
         {

@@ -90,7 +90,7 @@ public class Global : BaseManager<Global>
         Single<AudioManager>.m_Instance.Init();
 
         //增加音频
-        Single<AudioManager>.m_Instance.LoadSoundClip(new string[] { "btn", "win", "over", "invalid ", "yintao", "score", "eating_fruit", "open", "bonus2", "bonus1"});
+        Single<AudioManager>.m_Instance.LoadSoundClip(new string[] { "btn", "win", "over", "invalid", "yintao", "score", "eating_fruit", "open", "bonus2", "bonus1"});
 
         if (Single<Global>.m_Instance.mPlayerData.m_IsOpenAudio)
         {

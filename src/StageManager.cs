@@ -164,6 +164,7 @@ public class StageManager : BaseManager<StageManager>
     /// </summary>
     public void HurdleBeginGame() 
     {
+        mGameMain.AddRigid();
         mGameMain.Hero.m_Rigidbody.AddForce(Vector3.up * 0.001f);
         mGameMain.IsGameStart = true;
         mGameMain.Hero.ChangeState("hurdleMove");
@@ -491,6 +492,8 @@ public class StageManager : BaseManager<StageManager>
             ChangeHurdleGround();
         }
 
+        GetDistance();
+        UGUIManager.m_Instance.GetUI<UGUI_GameRun>("UGUI_GameRun").UpdateDistance();
         mGameMain.HurdleUpdate();
     }
 
@@ -586,6 +589,7 @@ public class StageManager : BaseManager<StageManager>
         HeroDefaultPos = new Vector3(5.71f, defaultHeight, 0);
         mGameMain.HeroObj.transform.localPosition = HeroDefaultPos;
         mGameMain.camera.SetViewBoard(0, 100000);
+        mGameMain.AddRigid();
         mGameMain.Hero.ChangeState("idle");
         mGameMain.Hero.m_Rigidbody.AddForce(Vector2.up * 0.01f);        //解决idle中摄像机不动情况
         mGameMain.isCameraFollow = true;
@@ -642,6 +646,7 @@ public class StageManager : BaseManager<StageManager>
         MissionManager.m_Instance.ResetSubmit();
         Global.m_Instance.mGameMain.Hero.ResetLastMemory();
         mGameMain.HeroObj.SetActive(true);
+        mGameMain.AddRigid();
         mGameMain.Hero.ChangeState("idle");
         mGameMain.isCameraFollow = true ;
         mGameMain.HeroObj.transform.localPosition = HeroDefaultPos;
@@ -1028,6 +1033,8 @@ public class StageManager : BaseManager<StageManager>
         {
             ChangeMarathonBg();
         }
+        GetDistance();
+        UGUIManager.m_Instance.GetUI<UGUI_GameRun>("UGUI_GameRun").UpdateDistance();
         mGameMain.MarathonUpdate();
     }
 

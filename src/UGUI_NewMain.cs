@@ -174,6 +174,17 @@ public class UGUI_NewMain : UIBase
             });
         }); 
 
+        resource.ExtFindChild("btnBoard/modes").gameObject.AttachUGUIOnClick((b) =>
+        {
+            if (CheckIsLock())
+                return;
+
+            OpenBtnSound();
+            Close(false, false,()=>{
+                UGUIManager._Instance.OpenUI<UGUI_Main>("UGUI_Main");
+            });
+        }); 
+
         mStickHero = resource.ExtFindChild("stickHero").gameObject;
         resource.ExtFindChild("stickHero").gameObject.AttachUGUIOnClick((b) =>
         {

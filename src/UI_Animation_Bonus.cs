@@ -9,7 +9,7 @@ public class UI_Animation_Bonus : MonoBehaviour
     public GameObject bonusOut;
     public GameObject bonusIn;
     public CurveMono curve;
-    public float rotateSpeed;
+    public float rotateSpeed = 360f;
     public GameObject startBtn;
     public GameObject claimBtn;
     public GameObject bonusBtn;

@@ -39,10 +39,13 @@ public abstract class GameTest : IDisposable
         return Main;
     }
 
-    // Quits (which saves) and starts the game again on the same saved data.
-    protected GameMain Restart()
+    // Quits (which saves), or is killed without a quit, and starts the game again on the same saved data.
+    protected GameMain Restart(bool quit = true)
     {
-        EngineLoop.Quit();
+        if (quit)
+        {
+            EngineLoop.Quit();
+        }
         ResetStatics();
         return Boot();
     }

@@ -201,8 +201,6 @@ public class MetaTests : GameTest
         EndlessRun(1, 0);
         Wait(2f);
         Assert.True(IsOpen("UGUI_Bonus"), Screen());
-        // The wheel's speed is an inspector value of its (missing) prefab; 0 would never stop.
-        UGUIManager.m_Instance.GetUI<UGUI_Bonus>("UGUI_Bonus").bonus_Aniamtion.rotateSpeed = 720;
         Tap("board/beginIn");
         Wait(5f);
         Tap("SecondPage/bonus");
@@ -288,6 +286,17 @@ public class MetaTests : GameTest
         Assert.True(Shop.Inst.IsNoAds);
         Assert.Null(Host.FindActive("UGUI_NewMain(Clone)/noads"));
         Assert.False(IsOpen("UGUI_Help"));
+    }
+
+    // Android ends an app in the background without a quit: the focus loss has saved the missions.
+    [Fact]
+    public void MissionsSurviveAStartKilledAfterAFocusLoss()
+    {
+        Home();
+        MissionManager.m_Instance.GetMissionPacket(2).mIsCouldClaimed = true;
+        Host.Execute("focus off", System.IO.TextWriter.Null);
+        Restart(false);
+        Assert.True(MissionManager.m_Instance.GetMissionPacket(2).mIsCouldClaimed);
     }
 
     [Theory]

@@ -26,12 +26,12 @@ public class ModeTests : PlayTest
         Wait(2f);
     }
 
-    // The mode menu: no screen of the game leads to it before a marathon ends, so the test opens it.
+    // The mode menu, reached from the main screen.
     void StartFromModeMenu(int item)
     {
         Home();
-        Single<UGUIManager>.m_Instance.OpenUI<UGUI_Main>("UGUI_Main");
-        Wait(1.5f);
+        Tap("btnBoard/modes");
+        Wait(3f);
         Tap("UGUI_Main(Clone)/centerDown/mask/sv/grid/" + item);
         Wait(2f);
     }
@@ -47,7 +47,7 @@ public class ModeTests : PlayTest
         return node.obj;
     }
 
-    // Endless opens after level 5; before, its button only shows how to unlock it.
+    // Endless opens after level 5; before, its button only shows how to unlock it, with the refusal sound.
     [Theory]
     [InlineData(4, false)]
     [InlineData(5, true)]
@@ -57,6 +57,7 @@ public class ModeTests : PlayTest
         Assert.Equal(!unlocked, Host.FindActive("btnBoard/stage/lock") != null);
         Tap("btnBoard/stage");
         Assert.Equal(unlocked ? "" : "Complete LEVEL 5 in Level Mode to unlock.", TipText());
+        Assert.Equal(!unlocked, AudioManager.m_Instance.mSounds.Any(sound => sound.clip.name == "invalid" && sound.isPlaying));
         Wait(2f);
         Assert.Equal(unlocked, IsOpen("UGUI_GameRun"));
     }
@@ -148,6 +149,8 @@ public class ModeTests : PlayTest
         float x = Main.HeroObj.transform.position.x;
         Wait(1f);
         Assert.True(Main.HeroObj.transform.position.x > x + 2f);
+        Assert.Equal(Stage.GetDistance().ToString(), TextAt("UGUI_GameRun(Clone)/Score"));
+        Assert.NotEqual("0", TextAt("UGUI_GameRun(Clone)/Score"));
 
         Mic(0.2f);
         Wait(0.2f);
@@ -159,9 +162,12 @@ public class ModeTests : PlayTest
 
         Hit(Main.HeroObj, "Trap");
         Assert.True(Hero.IsState(HeroStateBase.StateType.Dead));
-        Wait(2f);
+        WaitFor(() => Host.FindActive("board/no/click") != null, 4f);
+        Tap("board/no/click");
+        Wait(2.5f);
         Assert.True(IsOpen("UGUI_NewClear"), Screen());
         Assert.Equal(StageManager.ModeType.HurdleMode, UI<UGUI_NewClear>("UGUI_NewClear").curModeType);
+        Assert.Equal(Stage.modeGetScore.ToString(), TextAt("count/curScore"));
     }
 
     [Fact]
@@ -181,6 +187,9 @@ public class ModeTests : PlayTest
         Wait(2.5f);
         Assert.True(Hero.IsState(HeroStateBase.StateType.Fail));
         Assert.True(IsOpen("UGUI_ClearEndless"), Screen());
+        int run = (int)((Main.HeroObj.transform.localPosition.x - Stage.HeroDefaultPos.x) * 10);
+        Assert.True(run > 0);
+        Assert.Equal(run, Data.GetModeScore(StageManager.ModeType.MarathonMode));
         Tap("UGUI_ClearEndless(Clone)/home");
         Wait(2f);
         Assert.True(IsOpen("UGUI_Main"));
@@ -252,6 +261,36 @@ public class ModeTests : PlayTest
         Assert.False(IsOpen("UGUI_GameRun"));
         Assert.Null(Stage.StageRoot);
         Assert.False(UI<UGUI_NewMain>("UGUI_NewMain").CheckIsLock());
+    }
+
+    // A pause takes the hero's body away; the endless run's retry, or an endless start after the pause's
+    // home, runs with a body again.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void EndlessRunsAgainAfterAPause(bool endlessRetry)
+    {
+        StartEndless();
+        Mic(0.05f);
+        Wait(1f);
+        Mic(0);
+        Tap("Pause/click");
+        Wait(1.5f);
+        Assert.Null(Main.HeroObj.GetComponent<Rigidbody2D>());
+        Tap(endlessRetry ? "UGUI_Pause(Clone)/retry" : "UGUI_Pause(Clone)/home");
+        Wait(2f);
+        if (!endlessRetry)
+        {
+            Tap("btnBoard/stage");
+            Wait(2f);
+        }
+        Assert.Equal(Stage.HeroDefaultPos.x, Main.HeroObj.transform.localPosition.x, 3);
+        Assert.Equal("0", TextAt("UGUI_GameRun(Clone)/Score"));
+        Mic(0.05f);
+        Wait(0.5f);
+        Assert.True(Hero.IsState(HeroStateBase.StateType.Move));
+        Fall();
+        Assert.True(IsOpen("UGUI_NewClear"), Screen());
     }
 
     // Losing focus pauses a running game, not the main screen, and not the camera permission dialog.

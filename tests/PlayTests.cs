@@ -284,8 +284,6 @@ public class PlayTests : PlayTest
         Assert.True(IsOpen("UGUI_Bonus"), Screen());
         Assert.Equal(1, UI<UGUI_Bonus>("UGUI_Bonus").mComeFrom);
         Assert.False(Main.HeroObj.activeSelf);
-        // The wheel's turning speed is set on its prefab, which is not in the project.
-        UI<UGUI_Bonus>("UGUI_Bonus").bonus_Aniamtion.rotateSpeed = 360f;
         Tap("board/beginIn");
         Wait(6f);
         Tap("board/SecondPage/claim");
