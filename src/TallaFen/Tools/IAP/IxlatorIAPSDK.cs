@@ -97,7 +97,7 @@ namespace TallaFen.Tools.IAP
         ///</summary>
         public static void initBannerAndInterstitial(int bannerPosition = IxlatorIAPSDK.BANNER_POS_BOTTOM)
         {
-            getAndroidJavaClass().CallStatic("initBannerAndInterstitial", BANNER_POS_TOP );
+            getAndroidJavaClass().CallStatic("initBannerAndInterstitial", bannerPosition);
         }
         
 
@@ -746,7 +746,7 @@ namespace TallaFen.Tools.IAP
         #region 购买相关接口
         public static void ScreamGoHero_purchase(string iapid, int type)
         {
-            getAndroidJavaClass().CallStatic("purchase", iapid, type);
+            getAndroidJavaClass().CallStatic<int>("purchase", iapid, type);
         }
 
         public static void ScreamGoHero_setcallBack(string gameObjectName, delpurchaseCallBack purchasefunc, delgetProductPriceCallBack getpricefunc)
