@@ -73,6 +73,24 @@ public class ToolTests : GameTest
         Assert.Equal(paid, saved);
     }
 
+    [Theory]
+    [InlineData(40, false)]
+    [InlineData(60, true)]
+    public void PurchasePanelBuysVirtualMoneyItemWithCherries(int cherries, bool bought)
+    {
+        Shop shop = BootShop();
+        IShopItem blue = shop.GetItem("Blue");
+        blue.UnlockType = ItemUnlockType.VirtualMoney;
+        blue.PriceAmount = 50;
+        Game.mPlayerData.AddCherryNum(cherries);
+        shop.ShowPurchaseUI(blue);
+        Wait(0.1f);
+        Tap("PurchasePanel/m_ConfirmBtn");
+        Wait(0.1f);
+        Assert.Equal(bought, blue.IsActivated);
+        Assert.Equal(bought ? cherries - 50 : cherries, Game.mPlayerData.GetCherryNum());
+    }
+
     [Fact]
     public void PurchasePanelConfirmOnOwnedItemSelectsItAndCloses()
     {

@@ -231,6 +231,13 @@ namespace TallaFen.Tools.Shop.View
 					case ItemUnlockType.Money:
 						Shop.Inst.BuyItem(item);
 						break;
+					case ItemUnlockType.VirtualMoney:
+						if (Single<Global>.m_Instance.mPlayerData.CostCherry((int)item.PriceAmount))
+						{
+							item.IsActivated = true;
+							Shop.Inst.SaveConfig();
+						}
+						break;
 					case ItemUnlockType.Lottery:
 					case ItemUnlockType.Other:
 						break;
