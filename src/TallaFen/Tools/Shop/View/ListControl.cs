@@ -243,7 +243,7 @@ namespace TallaFen.Tools.Shop.View
 			}
 			else
 			{
-				this.mLeftScrolledCount = count;
+				this.mLeftScrolledCount += count;
 				this.Drag(count * mItemWidthInPixels);
 				mTotalLeftOffset = 0;
 			}
@@ -471,7 +471,7 @@ namespace TallaFen.Tools.Shop.View
 				speed = dragOffset > 0 ? speed : -speed;
 				stepOffset = speed * Time.deltaTime;
 				restOffset = dragOffset - stepOffset;
-				if (dragOffset > 0 && restOffset < 0 || dragOffset < 0 && restOffset > 0)
+				if (dragOffset > 0 && restOffset < 0 || dragOffset < 0 && restOffset > 0 || restOffset == dragOffset)
 				{
 					stepOffset = dragOffset;
 				}
