@@ -311,7 +311,7 @@ public class SDKManager : BaseManager<SDKManager>
 
     public void reportAchievement(SDKManager.AchievementId identifier, int percentComplete = 100, int showCompletionBanner = 1)
     {
-        IxlatorIAPSDK.reportAchievement(androidKey[(int)identifier], percentComplete, showCompletionBanner);
+        IxlatorIAPSDK.reportAchievement((Application.platform == RuntimePlatform.IPhonePlayer ? iosKey : androidKey)[(int)identifier], percentComplete, showCompletionBanner);
     }
 
     public void LoadBanner()
@@ -362,7 +362,7 @@ public class SDKManager : BaseManager<SDKManager>
     public void ShowLeaderBoard()
     {
         Debug.Log("-------------------LeaderBoard-------------------");
-        IxlatorIAPSDK.showLeaderboard(LeadBoard_Android_Endless);
+        IxlatorIAPSDK.showLeaderboard(Application.platform == RuntimePlatform.IPhonePlayer ? LeadBoard_IOS_Endless : LeadBoard_Android_Endless);
     }
 
     public void SubmitScore(int score)
@@ -394,24 +394,24 @@ public class SDKManager : BaseManager<SDKManager>
 
     public void SubmitLeadBoardEndless(int score)
     {
-        IxlatorIAPSDK.submitScoreToCatagory(score, LeadBoard_Android_Endless);
+        IxlatorIAPSDK.submitScoreToCatagory(score, Application.platform == RuntimePlatform.IPhonePlayer ? LeadBoard_IOS_Endless : LeadBoard_Android_Endless);
     }
 
     public void SubmitLeadBoardHurdles(int score)
     {
-        IxlatorIAPSDK.submitScoreToCatagory(score, LeadBoard_Android_Hurdles);
+        IxlatorIAPSDK.submitScoreToCatagory(score, Application.platform == RuntimePlatform.IPhonePlayer ? LeadBoard_IOS_Hurdles : LeadBoard_Android_Hurdles);
     }
 
     public void SubmitLeadBoardMarathon(int score)
     {
-        IxlatorIAPSDK.submitScoreToCatagory(score, LeadBoard_Android_Marathon);
+        IxlatorIAPSDK.submitScoreToCatagory(score, Application.platform == RuntimePlatform.IPhonePlayer ? LeadBoard_IOS_Marathon : LeadBoard_Android_Marathon);
     }
 
     public void ShowShare()
     {
         int index = UnityEngine.Random.Range(0, 3);
         string shareText = string.Empty;
-        shareText = Single<LocalizationManager>.m_Instance.GetTextByFormat(androidIndex[index], new object[] { Single<Global>.m_Instance.mPlayerData.GetModeScore(StageManager.ModeType.EndlesMode) });
+        shareText = Single<LocalizationManager>.m_Instance.GetTextByFormat((Application.platform == RuntimePlatform.IPhonePlayer ? iosIndex : androidIndex)[index], new object[] { Single<Global>.m_Instance.mPlayerData.GetModeScore(StageManager.ModeType.EndlesMode) });
         IxlatorIAPSDK.shareApp(shareText, Single<ScreenShotManager>.m_Instance.GetPosterPath(), Shop.Inst.AppName, Shop.Inst.AppID);
     }
 
