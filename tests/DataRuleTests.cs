@@ -14,12 +14,15 @@ public class DataRuleTests : GameTest
     const string Table = "id\tname\ttext\r\n1\tone\tuno\r\n2\ttwo\tdos\r\n";
 
     // A lookup by column name, or by index when no name is given; a miss gives an empty string.
+    // An empty cell keeps the cells after it in their columns; lines may end in "\n" alone.
     [Theory]
     [InlineData(Table, "2", "text", 0, "dos")]
     [InlineData(Table, "2", null, 1, "two")]
     [InlineData(Table, "3", "text", 0, "")]
     [InlineData(Table, "1", "none", 0, "")]
     [InlineData(Table, "1", null, 3, "")]
+    [InlineData("id\tname\ttext\r\n1\t\tuno\r\n", "1", "text", 0, "uno")]
+    [InlineData("id\tname\ttext\n1\tone\tuno\n", "1", "text", 0, "uno")]
     [InlineData("", "1", "text", 0, "")]
     [InlineData("", "1", null, 0, "")]
     public void TableLookupsMissQuietly(string table, string id, string column, int index, string expected)
@@ -88,6 +91,17 @@ public class DataRuleTests : GameTest
         Assert.Equal(0UL, reader.FileSize);
     }
 
+    // A file is read in the encoding asked for.
+    [Fact]
+    public void ReaderReadsFileInTheGivenEncoding()
+    {
+        string file = Path.Combine(DataPath, "latin1.txt");
+        File.WriteAllText(file, "caf\u00e9", System.Text.Encoding.Latin1);
+        string line;
+        Assert.True(CTextFileReader.createFromFile(file, System.Text.Encoding.Latin1).readText(out line));
+        Assert.Equal("caf\u00e9", line);
+    }
+
     // Writer names are relative to Application.dataPath; a folder that does not exist cannot be written.
     [Theory]
     [InlineData(null)]
@@ -109,6 +123,23 @@ public class DataRuleTests : GameTest
         Assert.Equal(string.Empty, writer.PathFileName);
         Assert.Equal(0UL, writer.FileSize);
         Assert.False(File.Exists(target));
+    }
+
+    // Opening the open file again appends to it, or starts it anew (a plain name, so that it is the same file).
+    [Theory]
+    [InlineData(true, "first|second")]
+    [InlineData(false, "2")]
+    public void WriterOpenedAgainAppendsOrStartsAnew(bool append, string expected)
+    {
+        string name = "again-" + System.Guid.NewGuid().ToString("N") + ".txt";
+        CTextFileWriter writer = CTextFileWriter.createFromFile(name, false);
+        writer.writeText("first");
+        Assert.True(writer.openFromFile(name, append));
+        writer.writeText(append ? "second" : "2");
+        writer.close();
+        string text = string.Join("|", File.ReadAllLines(Path.Combine(Application.dataPath, name)));
+        File.Delete(Path.Combine(Application.dataPath, name));
+        Assert.Equal(expected, text);
     }
 
     // ---- Shop config: each flag is stored as a DES-coded random number, even when set, odd when not.

@@ -184,6 +184,9 @@ public class ToolTests : GameTest
         string line;
         Assert.True(reader.readText(out line));
         Assert.Equal("level 3: ok", line);
+        reader.seekToBegin();
+        Assert.True(reader.readText(out line));
+        Assert.Equal("level 3: ok", line);
         Assert.True(reader.readText(out line));
         Assert.Equal("end", line);
         Assert.True(reader.isEof());

@@ -10,7 +10,7 @@ namespace TextTool
         Dictionary<string, List<string>> mDatas;
         public TableReader(string data)
         {
-            string[] lines = data.Split(new string[] { "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = data.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
             if (lines.Length == 0)
             {
                 return;
@@ -24,7 +24,7 @@ namespace TextTool
             }
             for (int i = 1; i < lines.Length; i++)
             {
-                string[] line = lines[i].Split(new string[] { "\t" }, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] line = lines[i].Split(new string[] { "\t" }, System.StringSplitOptions.None);
                 List<string> values = new List<string>();
                 for (int j = 0; j < line.Length; j++)
                 {

@@ -95,11 +95,13 @@ namespace io {
         public void seekToBegin(long _iPos = 0)
         {
             mpReader.BaseStream.Seek(_iPos, SeekOrigin.Begin);
+            mpReader.DiscardBufferedData();
         }
 
         public void seekToEnd()
         {
             mpReader.BaseStream.Seek(0, SeekOrigin.End);
+            mpReader.DiscardBufferedData();
         }
 
         //--------------------------------
@@ -123,7 +125,7 @@ namespace io {
 
             try
             {
-                mpReader = File.OpenText(szOrigiginName);  //silent
+                mpReader = (null == _pEc) ? File.OpenText(szOrigiginName) : new StreamReader(szOrigiginName, _pEc);  //silent
             }
             catch (System.Exception)
             {

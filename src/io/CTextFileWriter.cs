@@ -59,7 +59,8 @@ namespace io
             {
                 if (_szPathFileName == mpInfo.FullName)
                 {
-                    mpWriter.BaseStream.Seek(0, SeekOrigin.Begin);
+                    if (!_bAppend) { mpWriter.BaseStream.SetLength(0); }
+                    mpWriter.BaseStream.Seek(0, SeekOrigin.End);
                     return true;
                 }
 
