@@ -179,6 +179,7 @@ public class UGUI_NewMain : UIBase
             if (CheckIsLock())
                 return;
 
+            Global._Instance.AndroidRequestMicFlag = true;
             OpenBtnSound();
             Close(false, false,()=>{
                 UGUIManager._Instance.OpenUI<UGUI_Main>("UGUI_Main");

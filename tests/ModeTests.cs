@@ -26,10 +26,10 @@ public class ModeTests : PlayTest
         Wait(2f);
     }
 
-    // The mode menu, reached from the main screen.
+    // The mode menu, reached from the main screen of a second start (no help asks for the microphone then).
     void StartFromModeMenu(int item)
     {
-        Home();
+        HomeAfterLevel(0);
         Tap("btnBoard/modes");
         Wait(3f);
         Tap("UGUI_Main(Clone)/centerDown/mask/sv/grid/" + item);
