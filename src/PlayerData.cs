@@ -73,8 +73,6 @@ public class PlayerData
 
         LoadMission();
 
-        UnityEngine.PlayerPrefs.DeleteAll();
-
         if (temData != null && temData != string.Empty)
         {
             LoadData(temData);
@@ -433,6 +431,13 @@ public class PlayerData
         temUI.heroSk.material = null;
         Single<Global>.m_Instance.mGameMain.mHeroSk.skeletonDataAsset = null; 
 
+        // The clones of the last change are released; before the first change these are the scene's own assets.
+        if (assetModel != null)
+        {
+            UnityEngine.Object.Destroy(temData);
+            UnityEngine.Object.Destroy(temMat);
+        }
+
         assetModel = ResourcesLoader.loadResource<Spine.Unity.SkeletonDataAsset>("Spine/Hero/" + id.ToString() + "/Character" + id.ToString() + "_SkeletonData");
         matModel = ResourcesLoader.loadResource<UnityEngine.Material>("Spine/Hero/" + id.ToString() + "/Character" + id.ToString() + "_Material");
 
@@ -464,6 +469,13 @@ public class PlayerData
         temUI.heroSk.skeletonDataAsset = null;
         temUI.heroSk.material = null;
         Single<Global>.m_Instance.mGameMain.mHeroSk.skeletonDataAsset = null; 
+
+        // The clones of the last change are released; before the first change these are the scene's own assets.
+        if (assetModel != null)
+        {
+            UnityEngine.Object.Destroy(temData);
+            UnityEngine.Object.Destroy(temMat);
+        }
 
         assetModel = ResourcesLoader.loadResource<Spine.Unity.SkeletonDataAsset>("Spine/Hero/" + id.ToString() + "/Character" + id.ToString() + "_SkeletonData");
         matModel = ResourcesLoader.loadResource<UnityEngine.Material>("Spine/Hero/" + id.ToString() + "/Character" + id.ToString() + "_Material");

@@ -288,13 +288,16 @@ public class MetaTests : GameTest
         Assert.False(IsOpen("UGUI_Help"));
     }
 
-    // Android ends an app in the background without a quit: the focus loss has saved the missions.
+    // Android ends an app in the background without a quit: the focus loss has saved the missions, and
+    // a start that is killed in its turn keeps them.
     [Fact]
     public void MissionsSurviveAStartKilledAfterAFocusLoss()
     {
         Home();
         MissionManager.m_Instance.GetMissionPacket(2).mIsCouldClaimed = true;
         Host.Execute("focus off", System.IO.TextWriter.Null);
+        Restart(false);
+        Assert.True(MissionManager.m_Instance.GetMissionPacket(2).mIsCouldClaimed);
         Restart(false);
         Assert.True(MissionManager.m_Instance.GetMissionPacket(2).mIsCouldClaimed);
     }

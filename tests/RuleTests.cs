@@ -194,6 +194,9 @@ public class RuleTests : GameTest
         Assert.Equal(0, loaded.GetModeScore(StageManager.ModeType.EndlesMode));
         Assert.Equal(12, loaded.mEndlessScore);
         Assert.False(loaded.mIsFirstBonus);
+
+        // A start that ends before it saves leaves the saved data to the next start.
+        Assert.Equal(120, NewPlayerData().GetCherryNum());
     }
 
     [Fact]
