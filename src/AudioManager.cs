@@ -31,6 +31,7 @@ public class AudioManager : BaseManager<AudioManager>
     private bool isPlayingMusic;
     public AudioSource mMusic;//音乐池
     public List<AudioSource> mSounds;//音效池
+    private List<AudioSource> mPauseSounds;//暂停的音效
     public Dictionary<string, AudioSource> mLoopSounds;//音效池
 
     private float mPreMusicValue = 1;
@@ -67,6 +68,7 @@ public class AudioManager : BaseManager<AudioManager>
         mMusic.Stop();
         mMusic.loop = true;
         mSounds = new List<AudioSource>();
+        mPauseSounds = new List<AudioSource>();
 
         music.SetParent(MusicRoot);
 
@@ -145,7 +147,10 @@ public class AudioManager : BaseManager<AudioManager>
     }
     public void CloseMusic()
     {
-        mPreMusicValue = m_MusicValue;
+        if (m_MusicValue > 0)
+        {
+            mPreMusicValue = m_MusicValue;
+        }
         m_MusicValue = 0;
     }
     public void OpenMusic()
@@ -217,6 +222,7 @@ public class AudioManager : BaseManager<AudioManager>
     }
     public void StopSound()
     {
+        mPauseSounds.Clear();
         for (int i = 0; i < mSounds.Count; i++)
         {
             mSounds[i].Stop();
@@ -234,6 +240,7 @@ public class AudioManager : BaseManager<AudioManager>
         for (int i = 0; i < mSounds.Count; i++)
         {
             mSounds[i].Pause();
+            mPauseSounds.Add(mSounds[i]);
         }
     }
     public void PauseLoopSound()
@@ -245,6 +252,7 @@ public class AudioManager : BaseManager<AudioManager>
     }
     public void ResumeSound()
     {
+        mPauseSounds.Clear();
         for (int i = 0; i < mSounds.Count; i++)
         {
             mSounds[i].Play();
@@ -274,7 +282,10 @@ public class AudioManager : BaseManager<AudioManager>
     }
     public void CloseSound()
     {
-        mPreSoundValue = m_SoundValue;
+        if (m_SoundValue > 0)
+        {
+            mPreSoundValue = m_SoundValue;
+        }
         m_SoundValue = 0;
     }
     public void OpenSound()
@@ -285,7 +296,7 @@ public class AudioManager : BaseManager<AudioManager>
     {
         string path = mMusicPath + pName;
         AudioClip clip = ResourcesLoader.loadResource<AudioClip>(path);
-        mAudios.Add(pName, clip);
+        mAudios[pName] = clip;
     }
     public void LoadMusicClip(string[] pName)
     {
@@ -299,7 +310,7 @@ public class AudioManager : BaseManager<AudioManager>
     {
         string path = mSoundPath + pName;
         AudioClip clip = ResourcesLoader.loadResource<AudioClip>(path);
-        mAudios.Add(pName, clip);
+        mAudios[pName] = clip;
     }
     public void LoadSoundClip(string[] pName)
     {
@@ -316,6 +327,7 @@ public class AudioManager : BaseManager<AudioManager>
             GameObject.Destroy(mSounds[i].gameObject);
         }
         mSounds.Clear();
+        mPauseSounds.Clear();
         List<string> keys = new List<string>(mLoopSounds.Keys);
         for (int i = 0; i < keys.Count; i++)
         {
@@ -340,7 +352,7 @@ public class AudioManager : BaseManager<AudioManager>
     {
         for (int i = 0; i < mSounds.Count; i++)
         {
-            if (!mSounds[i].isPlaying)
+            if (!mSounds[i].isPlaying && !mPauseSounds.Contains(mSounds[i]))
             {
                 AudioSource source = mSounds[i];
                 mSounds.Remove(source);

@@ -146,6 +146,19 @@ public class PlayTests : PlayTest
         Assert.Equal(1f, Single<AudioManager>.m_Instance.m_SoundValue);
     }
 
+    // A paused sound is kept through the frames of the pause and plays again on the resume.
+    [Fact]
+    public void PausedSoundPlaysAgainOnResume()
+    {
+        Home();
+        AudioManager audio = Single<AudioManager>.m_Instance;
+        audio.AddSound("win");
+        audio.PauseAudio();
+        Wait(0.1f);
+        audio.ResumeAudio();
+        Assert.Contains(audio.mSounds, sound => sound.clip.name == "win" && sound.isPlaying);
+    }
+
     [Fact]
     public void HelpOpensFromMainAndCloses()
     {
