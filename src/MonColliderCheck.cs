@@ -69,6 +69,7 @@ public class MonColliderCheck : MonoBehaviour {
         gameObject.SetActive(true);
         transform.position = originalPos;
         transform.rotation = Quaternion.identity;
+        monster.RemoveRigidbody();
         monster.ChangeState("idle");
         CoroutineHelper.Instance.DelayRunByFrame(5, () => { monster.ChangeState("idle"); });
     }

@@ -58,7 +58,10 @@ public class Monster
     public void Resume()
     {
         m_Sk.timeScale = 1f;
-        AddRigidbody();
+        if (!IsState(MonStateBase.StateType.Idle))
+        {
+            AddRigidbody();
+        }
     }
 
     public void RemoveRigidbody()

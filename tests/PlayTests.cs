@@ -351,6 +351,31 @@ public class PlayTests : PlayTest
         Assert.True(Hero.IsState(HeroStateBase.StateType.Move));
     }
 
+    // A monster stands without a body, through a pause too, until the hero comes near; then it walks with one.
+    [Fact]
+    public void MonsterGetsItsBodyOnlyWhenItMoves()
+    {
+        Home();
+        StartLevel(1);
+        Stage.totalDis = 10f;
+        GameObject mon = new GameObject("monster");
+        mon.AddComponent<Spine.Unity.SkeletonAnimation>();
+        MonColliderCheck check = mon.AddComponent<MonColliderCheck>();
+        check.RunCheckRange = 2f;
+        mon.transform.position = Main.HeroObj.transform.position + new Vector3(4f, 0f, 0f);
+        Stage.MonsterList.Add(check);
+        Wait(0.1f);
+        Tap("Pause/click");
+        Wait(1.5f);
+        Tap("UGUI_Pause(Clone)/continue");
+        Wait(1.5f);
+        Assert.Null(mon.GetComponent<Rigidbody2D>());
+
+        Mic(0.05f);
+        WaitFor(() => check.monster.IsState(MonStateBase.StateType.Move), 5f);
+        Assert.Single(mon.GetComponents<Rigidbody2D>());
+    }
+
     [Fact]
     public void RewardedVideoRelivesOnceThenTheFallEndsTheStage()
     {
