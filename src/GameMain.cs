@@ -506,7 +506,7 @@ public class GameMain : MonoBehaviour {
         float refValue = 0.1f;
 
         float[] data = new float[qSamples];
-        AudioInput.clip.GetData(data, Microphone.GetPosition(null) - 255); // This is important See GetPosition doc
+        AudioInput.clip.GetData(data, (Microphone.GetPosition(null) - 255 + AudioInput.clip.samples) % AudioInput.clip.samples); // This is important See GetPosition doc
         float a = 0;
         for (int i = 0; i < qSamples; i++)
         {

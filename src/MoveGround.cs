@@ -50,7 +50,7 @@ public class MoveGround : MonoBehaviour {
         {
 			if (Single<Global>.m_Instance.mGameMain.Hero.IsState(HeroStateBase.StateType.Dead))
 				return;
-            if ((Single<Global>.m_Instance.mGameMain.HeroObj.transform.position - transform.position).x >= 1.026f)
+            if (Mathf.Abs((Single<Global>.m_Instance.mGameMain.HeroObj.transform.position - transform.position).x) >= 1.026f)
             {
 				Single<Global>.m_Instance.mGameMain.Hero.ChangeState("nomind");
 			}
