@@ -146,6 +146,19 @@ public class PlayTests : PlayTest
         Assert.Equal(1f, Single<AudioManager>.m_Instance.m_SoundValue);
     }
 
+    // A paused sound is kept through the frames of the pause and plays again on the resume.
+    [Fact]
+    public void PausedSoundPlaysAgainOnResume()
+    {
+        Home();
+        AudioManager audio = Single<AudioManager>.m_Instance;
+        audio.AddSound("win");
+        audio.PauseAudio();
+        Wait(0.1f);
+        audio.ResumeAudio();
+        Assert.Contains(audio.mSounds, sound => sound.clip.name == "win" && sound.isPlaying);
+    }
+
     [Fact]
     public void HelpOpensFromMainAndCloses()
     {
@@ -336,6 +349,31 @@ public class PlayTests : PlayTest
         Mic(0.05f);
         Wait(0.3f);
         Assert.True(Hero.IsState(HeroStateBase.StateType.Move));
+    }
+
+    // A monster stands without a body, through a pause too, until the hero comes near; then it walks with one.
+    [Fact]
+    public void MonsterGetsItsBodyOnlyWhenItMoves()
+    {
+        Home();
+        StartLevel(1);
+        Stage.totalDis = 10f;
+        GameObject mon = new GameObject("monster");
+        mon.AddComponent<Spine.Unity.SkeletonAnimation>();
+        MonColliderCheck check = mon.AddComponent<MonColliderCheck>();
+        check.RunCheckRange = 2f;
+        mon.transform.position = Main.HeroObj.transform.position + new Vector3(4f, 0f, 0f);
+        Stage.MonsterList.Add(check);
+        Wait(0.1f);
+        Tap("Pause/click");
+        Wait(1.5f);
+        Tap("UGUI_Pause(Clone)/continue");
+        Wait(1.5f);
+        Assert.Null(mon.GetComponent<Rigidbody2D>());
+
+        Mic(0.05f);
+        WaitFor(() => check.monster.IsState(MonStateBase.StateType.Move), 5f);
+        Assert.Single(mon.GetComponents<Rigidbody2D>());
     }
 
     [Fact]
