@@ -113,10 +113,12 @@ public class UGUI_Bonus : UIBase
 
     public override void Run(float SecTime)
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.R))
         {
             WatchVideoSuccess();
         }
+#endif
     }
 
     public void WatchVideoSuccess()

@@ -180,10 +180,12 @@ public class UGUI_Clear : UIBase
 
     public override void Run(float SecTime)
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
             AddCherry(10);
         }
+#endif
 
         if (m_BtvAddCherry != null && m_BtvAddCherry.mbIsStarted && !m_BtvAddCherry.mbIsFinished)
         {

@@ -154,9 +154,11 @@ public class UGUI_Double : UIBase
             }
         }
 
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.R))
         {
             WatchVideoSuccess();
         }
+#endif
     }
 }

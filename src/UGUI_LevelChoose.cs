@@ -341,10 +341,12 @@ public class UGUI_LevelChoose : UIBase
     }
     public override void Run(float SecTime)
     {
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.S))
         {
             AddCherry(50);
         }
+#endif
         if(m_ProgressBarLerp.mbIsStarted)
         {
             float temp = m_ProgressBarLerp.fRun(Time.deltaTime);

@@ -243,6 +243,7 @@ public class UGUI_Main : UIBase {
     }
 
     public override void Run(float SecTime) {
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.S)) {
             Lock();
             Single<FadeManager>.m_Instance.StartFade(0.5f, () => {
@@ -253,6 +254,7 @@ public class UGUI_Main : UIBase {
                 Single<StageManager>.m_Instance.BeginGame();
             });
         }
+#endif
     }
 
     public void UpdateStage() {

@@ -206,9 +206,11 @@ public class UGUI_Mission : UIBase {
     }
 
     public override void Run(float SecTime) {
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.E)) {
             BeginClaim(0, 1);
         }
+#endif
 
         if(m_BtvScaleItem.mbIsStarted) {
             float scale = m_BtvScaleItem.fRun(SecTime);

@@ -240,6 +240,7 @@ public class UGUI_NewClear : UIBase
 
     public override void Run(float SecTime)
     {
+#if UNITY_EDITOR
         if(Input.GetKeyDown("a"))
         {
             autoUnlockCallBack = () =>
@@ -249,6 +250,7 @@ public class UGUI_NewClear : UIBase
             };
             AutoUnlock(4f);
         }
+#endif
 
 		
         if (mProgressLerp.mbIsStarted)

@@ -120,8 +120,10 @@ public class UGUI_Relive : UIBase
             }
         }
 
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.D))
             SuccessRelive();
+#endif
     }
 
     public void CancelRelive()

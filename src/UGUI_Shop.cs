@@ -216,11 +216,13 @@ public class UGUI_Shop : UIBase
     public override void Run(float SecTime)
     {
 
-        // Pressing U runs the same reward path as a completed video.
+#if UNITY_EDITOR
+        // In the editor, pressing U runs the same reward path as a completed video.
         if (Input.GetKeyDown(KeyCode.U))
         {
             WatchVideoSuccess();
         }
+#endif
 
         UpdateVideoBtn();
         // Runs only between the 0.7 s delayed start and the finish. The score sound plays on every

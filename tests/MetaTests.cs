@@ -131,6 +131,10 @@ public class MetaTests : GameTest
         Home();
         Tap("shop");
         Wait(1.5f);
+        Input.SetKey(KeyCode.U, true);
+        Wait(0.1f);
+        Input.SetKey(KeyCode.U, false);
+        Assert.Equal(0, Game.mPlayerData.GetCherryNum());
         Tap("Content/awardVideo");
         Wait(1.5f);
         Assert.Equal(20, Game.mPlayerData.GetCherryNum());
@@ -185,6 +189,10 @@ public class MetaTests : GameTest
         AndroidJavaClass.Override = (method, args) => method == "ifSucFetchIncentivizedVideo" ? (object)0 : null;
         Tap("missionBtn");
         Wait(1.5f);
+        Input.SetKey(KeyCode.E, true);
+        Wait(0.1f);
+        Input.SetKey(KeyCode.E, false);
+        Assert.Equal(0, Game.mPlayerData.GetCherryNum());
         Tap("grid/item3/board/ok");
         Wait(2f);
         Assert.False(IsOpen("UGUI_Double"));
