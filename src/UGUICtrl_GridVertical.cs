@@ -144,6 +144,7 @@ public class UGUICtrl_GridVertical
     {
         mIsRunning = true;
         mDelayRun = 0;
+        mFirstShowIndex.Clear();
         mFirstShowFlag = true;
         // Runs the update with the flag set so the rows it shows are recorded, then HideItem hides
         // every other row; clearing the flag makes later HideItem calls hide everything.
@@ -255,14 +256,14 @@ public class UGUICtrl_GridVertical
         /* 隐藏范围之外的范围 */
 
         int last = r1Index - 1;
-        // Only the one row just past each end of the band is hidden; rows further out keep
-        // whatever state earlier calls left them in.
+        // Every row before and after the band is hidden, so a scroll of several rows between two
+        // calls leaves none of the rows it passed active.
         int next = r2Index + 1;
-        if (last >= 0 && last < mGridRanges.Count)
+        for (; last >= 0 && last < mGridRanges.Count; last--)
         {
             mGridRanges[last].Hide();
         }
-        if (next >= 0 && next < mGridRanges.Count)
+        for (; next >= 0 && next < mGridRanges.Count; next++)
         {
             mGridRanges[next].Hide();
         }

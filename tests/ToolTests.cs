@@ -285,7 +285,7 @@ public class ToolTests : GameTest
         }
         Assert.False(grid.enabled);
         Assert.True(shown(8) && shown(10));
-        Assert.False(shown(7));
+        Assert.False(shown(7) || shown(1));
         vertical.EndMaskNoViewSubItem();
         Assert.True(grid.enabled);
     }
