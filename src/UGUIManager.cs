@@ -82,7 +82,7 @@ public class UGUIManager : BaseManager<UGUIManager>
 
 
         ui.name = name.getSubStringBeginWithChar('_');
-        ui.animator = panel.GetComponent<Animator>();
+        ui.animator = ui.resource.GetComponent<Animator>();
         ui.Init();
         // As the last sibling, the loading panel is drawn over the other panels under the same
         // parent.
@@ -300,7 +300,7 @@ public class UGUIManager : BaseManager<UGUIManager>
 
 
         ui.name = name.getSubStringBeginWithChar('_');
-        ui.animator = panel.GetComponent<Animator>();
+        ui.animator = ui.resource.GetComponent<Animator>();
         ui.animationSpeed = animationSpeed;
 
         if (name.Equals("UGUI_Loading"))
@@ -433,7 +433,7 @@ public class UGUIManager : BaseManager<UGUIManager>
 
 
         ui.name = name.getSubStringBeginWithChar('_');
-        ui.animator = panel.GetComponent<Animator>();
+        ui.animator = ui.resource.GetComponent<Animator>();
         ui.animationSpeed = animationSpeed;
 
         if (name.Equals("UGUI_Loading"))

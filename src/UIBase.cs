@@ -243,7 +243,7 @@ public class UIBase
 
     public void SetEnterUnlock(bool isUnlock)
     {
-        AfterEnterIsUnlock = isUnlock;
+        isAfterEnterUnlock = isUnlock;
     }
 
     public virtual void OnApplicationPause(bool isPause)

@@ -411,6 +411,7 @@ public class RuleTests : GameTest
         Assert.Equal(!skipEnter, panel.isLock);
         Assert.Equal(skipEnter ? 1 : 0, called);
         Assert.NotNull(Host.FindActive("Canvas/UI/UGUI_Probe(Clone)"));
+        Assert.Same(panel.resource.GetComponent<Animator>(), panel.animator);
 
         Wait(1.2f);
         Assert.Equal(1, called);
@@ -419,6 +420,17 @@ public class RuleTests : GameTest
 
         Assert.Same(panel, Panels.OpenUI<ProbePanel>("UGUI_Probe"));
         Assert.Equal(skipEnter ? 0 : 1, panel.Enters);
+    }
+
+    [Fact]
+    public void EnterStaysLockedWhenThePanelAsks()
+    {
+        Boot();
+        ProbePanel panel = Panels.OpenUI<ProbePanel>("UGUI_Probe");
+        panel.SetEnterUnlock(false);
+        Wait(1.2f);
+        Assert.Equal(UIBase.UIState.Run, panel.state);
+        Assert.True(panel.isLock);
     }
 
     [Theory]
