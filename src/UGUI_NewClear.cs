@@ -302,12 +302,12 @@ public class UGUI_NewClear : UIBase
 
     public void UpdateScore()
     {
-        Single<Global>.m_Instance.mPlayerData.UpdateBestModeScore(curModeType, GetScore);
         int temp = Single<Global>.m_Instance.mPlayerData.GetModeScore(curModeType);
+        Single<Global>.m_Instance.mPlayerData.UpdateBestModeScore(curModeType, GetScore);
         newScore.text = GetScore.ToString();
         newRecordFlag.SetActive(GetScore > temp);
 
-        bestScore.text = temp.ToString();
+        bestScore.text = Single<Global>.m_Instance.mPlayerData.GetModeScore(curModeType).ToString();
 
         newScoreDes.text = Single<LocalizationManager>.m_Instance.GetText(1023);
         bestScoreDes.text = Single<LocalizationManager>.m_Instance.GetText(1024);

@@ -136,6 +136,7 @@ public class ModeTests : PlayTest
         Assert.True(IsOpen("UGUI_NewClear"), Screen());
         Assert.Equal("5", TextAt("count/curScore"));
         Assert.Equal("5", TextAt("count/bestScore"));
+        Assert.NotNull(Host.FindActive("UGUI_NewClear(Clone)/count/new"));
         Assert.Equal(5, Data.GetModeScore(StageManager.ModeType.EndlesMode));
         Assert.True(IsOpen("UGUI_MissionClear"), Screen());
     }
