@@ -320,7 +320,8 @@ public class UGUI_Clear : UIBase
 
         Single<AudioManager>.m_Instance.AddSound("yintao");
 
-        Single<TimeTaskManager>.m_Instance.AddAimTimeTask(0.7f, () => { m_BtvAddCherry.mbIsStarted = true; AddCherryAudioCount = 0; });
+        clTimerBetweenValue btv = m_BtvAddCherry;
+        Single<TimeTaskManager>.m_Instance.AddAimTimeTask(0.7f, () => { btv.mbIsStarted = true; AddCherryAudioCount = 0; });
 
         CancelAutoUnlock();
         UnLock();

@@ -326,9 +326,10 @@ public class UGUI_NewClear : UIBase
         sk.AnimationState.ClearTracks();
         sk.AnimationState.SetAnimation(0, "animation", false);
         Single<AudioManager>.m_Instance.AddSound("yintao");
+        clTimerBetweenValue btv = m_BtvAddCherry;
         Single<TimeTaskManager>.m_Instance.AddAimTimeTask(0.7f, delegate ()
         {
-            m_BtvAddCherry.mbIsStarted = true;
+            btv.mbIsStarted = true;
             AddCherryAudioCount = 0;
         });
         CancelAutoUnlock();

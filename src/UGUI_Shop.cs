@@ -317,11 +317,12 @@ public class UGUI_Shop : UIBase
         sk.AnimationState.SetAnimation(0, "animation", false);
         Single<AudioManager>.m_Instance.AddSound("yintao");
         
+        clTimerBetweenValue btv = m_BtvAddCherry;
         // Counting starts 0.7 s later, once the icon animation has begun. Until then Run skips the
         // timer because mbIsStarted is false.
         Single<TimeTaskManager>.m_Instance.AddAimTimeTask(0.7f, () =>
         {
-            m_BtvAddCherry.mbIsStarted = true;
+            btv.mbIsStarted = true;
             AddCherryAudioCount = 0;
         });
         // Releases the lock the video button took and saves the new total at once, while the label
