@@ -175,8 +175,9 @@ public class UGUI_Mission : UIBase {
         sk.AnimationState.SetAnimation(0, "animation", false);
         Single<AudioManager>.m_Instance.AddSound("yintao");
 
+        clTimerBetweenValue btv = m_BtvAddCherry;
         Single<TimeTaskManager>.m_Instance.AddAimTimeTask(0.7f, () => {
-            m_BtvAddCherry.mbIsStarted = true;
+            btv.mbIsStarted = true;
             AddCherryAudioCount = 0;
         });
 
@@ -206,9 +207,11 @@ public class UGUI_Mission : UIBase {
     }
 
     public override void Run(float SecTime) {
+#if UNITY_EDITOR
         if(Input.GetKeyDown(KeyCode.E)) {
             BeginClaim(0, 1);
         }
+#endif
 
         if(m_BtvScaleItem.mbIsStarted) {
             float scale = m_BtvScaleItem.fRun(SecTime);

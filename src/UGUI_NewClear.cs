@@ -240,6 +240,7 @@ public class UGUI_NewClear : UIBase
 
     public override void Run(float SecTime)
     {
+#if UNITY_EDITOR
         if(Input.GetKeyDown("a"))
         {
             autoUnlockCallBack = () =>
@@ -249,6 +250,7 @@ public class UGUI_NewClear : UIBase
             };
             AutoUnlock(4f);
         }
+#endif
 
 		
         if (mProgressLerp.mbIsStarted)
@@ -300,12 +302,12 @@ public class UGUI_NewClear : UIBase
 
     public void UpdateScore()
     {
-        Single<Global>.m_Instance.mPlayerData.UpdateBestModeScore(curModeType, GetScore);
         int temp = Single<Global>.m_Instance.mPlayerData.GetModeScore(curModeType);
+        Single<Global>.m_Instance.mPlayerData.UpdateBestModeScore(curModeType, GetScore);
         newScore.text = GetScore.ToString();
         newRecordFlag.SetActive(GetScore > temp);
 
-        bestScore.text = temp.ToString();
+        bestScore.text = Single<Global>.m_Instance.mPlayerData.GetModeScore(curModeType).ToString();
 
         newScoreDes.text = Single<LocalizationManager>.m_Instance.GetText(1023);
         bestScoreDes.text = Single<LocalizationManager>.m_Instance.GetText(1024);
@@ -324,9 +326,10 @@ public class UGUI_NewClear : UIBase
         sk.AnimationState.ClearTracks();
         sk.AnimationState.SetAnimation(0, "animation", false);
         Single<AudioManager>.m_Instance.AddSound("yintao");
+        clTimerBetweenValue btv = m_BtvAddCherry;
         Single<TimeTaskManager>.m_Instance.AddAimTimeTask(0.7f, delegate ()
         {
-            m_BtvAddCherry.mbIsStarted = true;
+            btv.mbIsStarted = true;
             AddCherryAudioCount = 0;
         });
         CancelAutoUnlock();
