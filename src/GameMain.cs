@@ -245,6 +245,7 @@ public class GameMain : MonoBehaviour {
     {
         voiceValue = GetAveragedVolume();
 
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.R))
         {
             this.Hero.m_Machine.ChangeState("win");
@@ -252,6 +253,7 @@ public class GameMain : MonoBehaviour {
             Single<StageManager>.m_Instance.FinishGame();
             return;
         }
+#endif
 
         if(gr != null)
         {

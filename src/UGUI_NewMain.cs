@@ -301,8 +301,10 @@ public class UGUI_NewMain : UIBase
 
 	public override void Run (float SecTime)
 	{
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
             JumpMission();
+#endif
 	}		
 
     public void UpdateShopRedPoint()

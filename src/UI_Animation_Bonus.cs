@@ -187,6 +187,7 @@ public class UI_Animation_Bonus : MonoBehaviour
 
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.S))
         {
             Reset();
@@ -203,6 +204,7 @@ public class UI_Animation_Bonus : MonoBehaviour
                 Debug.Log("out finish and Get Award paras:" + award);
             });
         }
+#endif
 
         if (inLerp.mbIsStarted)
         {
