@@ -81,6 +81,14 @@ public abstract class GameTest : IDisposable
         Host.Execute("tap " + path, TextWriter.Null);
     }
 
+    // A key held for a few frames, then let go.
+    protected static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Wait(0.1f);
+        Input.SetKey(key, false);
+    }
+
     protected static bool IsOpen(string panel)
     {
         return Host.FindActive("Canvas/UI/" + panel + "(Clone)") != null;

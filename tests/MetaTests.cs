@@ -131,9 +131,7 @@ public class MetaTests : GameTest
         Home();
         Tap("shop");
         Wait(1.5f);
-        Input.SetKey(KeyCode.U, true);
-        Wait(0.1f);
-        Input.SetKey(KeyCode.U, false);
+        Press(KeyCode.U);
         Assert.Equal(0, Game.mPlayerData.GetCherryNum());
         Tap("Content/awardVideo");
         Wait(1.5f);
@@ -189,9 +187,7 @@ public class MetaTests : GameTest
         AndroidJavaClass.Override = (method, args) => method == "ifSucFetchIncentivizedVideo" ? (object)0 : null;
         Tap("missionBtn");
         Wait(1.5f);
-        Input.SetKey(KeyCode.E, true);
-        Wait(0.1f);
-        Input.SetKey(KeyCode.E, false);
+        Press(KeyCode.E);
         Assert.Equal(0, Game.mPlayerData.GetCherryNum());
         Tap("grid/item3/board/ok");
         Wait(2f);

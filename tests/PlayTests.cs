@@ -224,9 +224,7 @@ public class PlayTests : PlayTest
         StartLevel(1);
         Assert.Equal("LV 1", TextAt("UGUI_GameRun(Clone)/curStage"));
         Stage.totalDis = 10f;
-        Input.SetKey(KeyCode.R, true);
-        Wait(0.1f);
-        Input.SetKey(KeyCode.R, false);
+        Press(KeyCode.R);
         Assert.False(Hero.IsState(HeroStateBase.StateType.Win));
 
         WalkTo(20);
