@@ -6,7 +6,7 @@ using TallaFen.Tools.Shop;
 
 public class SDKManager : BaseManager<SDKManager>
 {
-    public SDKCallBack obj;
+    public SDKCallBack callBack;
     private string[] androidKey;
     private string[] iosKey;
     private bool LeaderBoardIsInit;
@@ -65,8 +65,8 @@ public class SDKManager : BaseManager<SDKManager>
             LeaderBoardID = "IOS_LEADERBOARD_ID";
         }
 
-        obj = GameObject.Find("SDKCallBack").GetComponent<SDKCallBack>();
-        UnityEngine.Object.DontDestroyOnLoad(obj.gameObject);
+        callBack = GameObject.Find("SDKCallBack").GetComponent<SDKCallBack>();
+        UnityEngine.Object.DontDestroyOnLoad(callBack.gameObject);
 
         SetNoAdsCallBack();
         if (Application.platform != RuntimePlatform.Android)
@@ -122,17 +122,17 @@ public class SDKManager : BaseManager<SDKManager>
 
     public void SetAwardVideoCallBack()
     {
-        IxlatorIAPSDK.setIncentivizedVedioCallBack(obj.name, new delfinshRewardedVedioCallBack(obj.AwardVideoSuccessCallBack), new delnotfinshRewardedVedioCallBack(obj.AwardVideoUnSuccessCallBack));
+        IxlatorIAPSDK.setIncentivizedVedioCallBack(callBack.name, new delfinshRewardedVedioCallBack(callBack.AwardVideoSuccessCallBack), new delnotfinshRewardedVedioCallBack(callBack.AwardVideoUnSuccessCallBack));
     }
 
     public void SetAppwallCallBack()
     {
-        IxlatorIAPSDK.setAppWallCallBack(obj.name, new delAppWallClickCallBack(obj.AppWallClickCallBack), new delAppWallCloseCallBack(obj.AppWallCloseCallBack));
+        IxlatorIAPSDK.setAppWallCallBack(callBack.name, new delAppWallClickCallBack(callBack.AppWallClickCallBack), new delAppWallCloseCallBack(callBack.AppWallCloseCallBack));
     }
 
     public void SetAudioCallBack()
     {
-        IxlatorIAPSDK.setAudioCallBack(obj.name, new delstartAudioCallBack(obj.AudioBeginCallBack), new delfinishAudioCallBack(obj.AudioEndCallBack));
+        IxlatorIAPSDK.setAudioCallBack(callBack.name, new delstartAudioCallBack(callBack.AudioBeginCallBack), new delfinishAudioCallBack(callBack.AudioEndCallBack));
     }
 
     public void SetNoAdsCallBack()
@@ -154,17 +154,17 @@ public class SDKManager : BaseManager<SDKManager>
 
     public void SetAppWallExitCallBack()
     {
-        IxlatorIAPSDK.setAppWallExitApplicaitonCallBack(obj.name, new delAppWallExitApplicationCallBack(obj.AppWallExitCallBack));
+        IxlatorIAPSDK.setAppWallExitApplicaitonCallBack(callBack.name, new delAppWallExitApplicationCallBack(callBack.AppWallExitCallBack));
     }
 
     public void SetPushADCallBack()
     {
-        IxlatorIAPSDK.setPushADCallBackEx(obj.name, new delpushadcloseCallBack(obj.PushADCloseCallBack), new delpushadshowCallBack(obj.PushADShowCallBack), new delpushadclclickCallBack(obj.PushADClickCallBack));
+        IxlatorIAPSDK.setPushADCallBackEx(callBack.name, new delpushadcloseCallBack(callBack.PushADCloseCallBack), new delpushadshowCallBack(callBack.PushADShowCallBack), new delpushadclclickCallBack(callBack.PushADClickCallBack));
     }
 
     public void SetBigADCallBack()
     {
-        IxlatorIAPSDK.setAdShowAndHideCallBack(obj.name, new delshowAdCallBack(obj.BigADShowCallBack), new delcloseAdCallBack(obj.BigADHideCallBack));
+        IxlatorIAPSDK.setAdShowAndHideCallBack(callBack.name, new delshowAdCallBack(callBack.BigADShowCallBack), new delcloseAdCallBack(callBack.BigADHideCallBack));
     }
 
     public void gameAnalyticsButton(string UIName, string ButtonName)
