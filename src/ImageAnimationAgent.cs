@@ -16,16 +16,16 @@ public class ImageAnimationAgent
     }
     public void Run(float pDeltaTime)
     {
-        string temp = m_Animation.Run(pDeltaTime);
-        if (null == temp)
+        string spriteName = m_Animation.Run(pDeltaTime);
+        if (null == spriteName)
         {
             return;
         }
-        if (m_CurSpriteName == temp)
+        if (m_CurSpriteName == spriteName)
         {
             return;
         }
-        m_CurSpriteName = temp;
+        m_CurSpriteName = spriteName;
         m_Host.sprite = Single<SpriteManager>.m_Instance.GetSpriteByName(m_CurSpriteName);
         m_Host.SetNativeSize();
     }
