@@ -101,8 +101,7 @@ public class SpriteAnimation
     {
         if (mMotions.ContainsKey(pMotionName) == false)
         {
-            SpriteMotion mo = new SpriteMotion(pFrame, pTime, pIsLoop, pCallBack);
-            mMotions.Add(pMotionName, mo);
+            mMotions.Add(pMotionName, new SpriteMotion(pFrame, pTime, pIsLoop, pCallBack));
         }
     }
     public void ChangeMotion(string pName)
