@@ -91,8 +91,7 @@ public class SDKManager : BaseManager<SDKManager>
         iosKey = new string[25];
         for (int i = 0; i < iosKey.Length; i++)
         {
-            string key = "IOS_ACHIEVEMENT_ID_" + (i + 1).ToString();
-            iosKey[i] = key;
+            iosKey[i] = "IOS_ACHIEVEMENT_ID_" + (i + 1).ToString();
         }
 
         m_CurTime = 0f;
