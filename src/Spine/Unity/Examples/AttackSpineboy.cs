@@ -9,7 +9,7 @@ namespace Spine.Unity.Examples {
 	public class AttackSpineboy : MonoBehaviour {
 
 		const int maxHealth = 100;
-		int currentHealth = 100;
+		int currentHealth = maxHealth;
 		public SkeletonAnimation spineboy;
 		public SpineGauge gauge;
 		public Text healthText;
