@@ -146,10 +146,8 @@ public class RandomTridShopItem : MonoBehaviour, IShopItem
     // for idle animation
     void RotateSelf()
     {
-        Transform trans = this.gameObject.transform;
-        Vector3 rot = trans.rotation.eulerAngles;
-        float angleY = rot.y + Time.deltaTime * m_RotateSpeed;
-        rot.y = angleY;
+        Vector3 rot = Trans.rotation.eulerAngles;
+        rot.y += Time.deltaTime * m_RotateSpeed;
         Trans.rotation = Quaternion.Euler(rot);
     }
     #endregion

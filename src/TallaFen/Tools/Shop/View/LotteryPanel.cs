@@ -102,11 +102,10 @@ namespace TallaFen.Tools.Shop.View
 			float speed = MAX_SPEED;
 			while (true)
 			{
-				var transform = this.m_ItemContainer.CurrentItem.Trans;
-				var euler = transform.rotation.eulerAngles;
-				float absValue = euler.y + Time.deltaTime * speed;
-				euler.y = absValue;
-				transform.rotation = Quaternion.Euler(euler);
+				var itemTrans = this.m_ItemContainer.CurrentItem.Trans;
+				var euler = itemTrans.rotation.eulerAngles;
+				euler.y += Time.deltaTime * speed;
+				itemTrans.rotation = Quaternion.Euler(euler);
 				speed -= ACCLERATION;
 				speed = speed < MIN_SPEED ? MIN_SPEED : speed;
 

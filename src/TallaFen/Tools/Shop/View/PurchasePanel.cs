@@ -34,8 +34,7 @@ namespace TallaFen.Tools.Shop.View
 			this.mItems.AddRange(Shop.Inst.m_ItemModels.GetItems());
 			foreach (var item in this.mItems)
 			{
-				Transform trans = item.Trans;
-				this.mItemTrans.Add(trans);
+				this.mItemTrans.Add(item.Trans);
 			}
 		}
 
@@ -172,8 +171,7 @@ namespace TallaFen.Tools.Shop.View
 			foreach (var trans in this.mItemTrans)
 			{
 				var euler = trans.rotation.eulerAngles;
-				float absValue = euler.y + Time.deltaTime * SPEED_ROTATION;
-				euler.y = absValue;
+				euler.y += Time.deltaTime * SPEED_ROTATION;
 				trans.rotation = Quaternion.Euler(euler);
 			}
 		}
