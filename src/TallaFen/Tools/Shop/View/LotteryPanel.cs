@@ -137,9 +137,8 @@ namespace TallaFen.Tools.Shop.View
 			ShopScreenShotUtil.Shot();
 			var content = Localization.GetText(LOCALIZATION_KEY_SHARE) + item.DisplayName;
 
-			var mailMsg = "ShopLotteryShare.png";
-			mailMsg = ShopScreenShotUtil.GetPicturePath();
-			IxlatorIAPSDK.shareApp(content, mailMsg, Shop.Inst.AppName, Shop.Inst.AppID);
+			var picturePath = ShopScreenShotUtil.GetPicturePath();
+			IxlatorIAPSDK.shareApp(content, picturePath, Shop.Inst.AppName, Shop.Inst.AppID);
 		}
 	}
 }
