@@ -225,15 +225,15 @@ namespace TallaFen.Tools.Shop.View
 			}
 			else
 			{
-				int left = this.mItems.IndexOf(item);
+				int targetIndex = this.mItems.IndexOf(item);
 				if (current == null)
 				{
-					count = left == 0 ? -1 : left;
+					count = targetIndex == 0 ? -1 : targetIndex;
 				}
 				else
 				{
-					int right = this.mItems.IndexOf(current);
-					count = left - right;
+					int currentIndex = this.mItems.IndexOf(current);
+					count = targetIndex - currentIndex;
 				}
 			}
 
