@@ -16,9 +16,9 @@ namespace TallaFen.Tools.Shop.View
 
 		private float SCREEN_WIDTH_INVERSE, ITEM_WIDTH_INVERSE;
 
-		private float mItemWidthInPixels = 1;
+		private float mItemWorldWidth = 1;
 
-		private float mScreenWidthInPixels;
+		private float mScreenWorldWidth;
 
 		private int mLeftScrolledCount = 0;
 
@@ -169,8 +169,8 @@ namespace TallaFen.Tools.Shop.View
 		{
 			this.ResetControl();
 			this.PositionItems();
-			mMinScrollDistance = -mItemWidthInPixels + 0.1f;
-			mMaxScrollDistance = mItems.Count * mItemWidthInPixels - 0.1f;
+			mMinScrollDistance = -mItemWorldWidth + 0.1f;
+			mMaxScrollDistance = mItems.Count * mItemWorldWidth - 0.1f;
 			this.gameObject.SetActive(true);
 		}
 
@@ -244,7 +244,7 @@ namespace TallaFen.Tools.Shop.View
 			else
 			{
 				this.mLeftScrolledCount += count;
-				this.Drag(count * mItemWidthInPixels);
+				this.Drag(count * mItemWorldWidth);
 				mTotalLeftOffset = 0;
 			}
 			OnCurrentItemChanged(item);
@@ -288,9 +288,9 @@ namespace TallaFen.Tools.Shop.View
 			var worldPointEnd = new Vector3(x, y, z);
 			var v3WorldEnd = m_Camera.ScreenToWorldPoint(worldPointEnd);
 
-			mItemWidthInPixels = v3WorldEnd.x - v3WorldStart.x;
-			ITEM_WIDTH_INVERSE = 1 / mItemWidthInPixels;
-			mScreenWidthInPixels = mItemWidthInPixels / m_ItemWidth;
+			mItemWorldWidth = v3WorldEnd.x - v3WorldStart.x;
+			ITEM_WIDTH_INVERSE = 1 / mItemWorldWidth;
+			mScreenWorldWidth = mItemWorldWidth / m_ItemWidth;
 			mLeftScrolledCount = 0;
 			mTotalLeftOffset = 0;
 			x = 0;
@@ -382,7 +382,7 @@ namespace TallaFen.Tools.Shop.View
 
 			float scale = 1 + (1 - distance * ITEM_WIDTH_INVERSE) * m_ScaleIncrement;
 
-			if (distance >= mItemWidthInPixels)
+			if (distance >= mItemWorldWidth)
 			{
 				scale = 1;
 			}
@@ -394,14 +394,14 @@ namespace TallaFen.Tools.Shop.View
 		private void UpdateScrollCountOnDrag()
 		{
 			float gap = this.transform.position.x - mBasePos.x;
-			int count = (int)(gap / this.mItemWidthInPixels);
-			float r = gap - count * mItemWidthInPixels;
-			if (r > mItemWidthInPixels * 0.5f)
+			int count = (int)(gap / this.mItemWorldWidth);
+			float r = gap - count * mItemWorldWidth;
+			if (r > mItemWorldWidth * 0.5f)
 			{
 				count++;
 			}
 
-			if (r < -this.mItemWidthInPixels * 0.5f)
+			if (r < -this.mItemWorldWidth * 0.5f)
 			{
 				count--;
 			}
@@ -436,20 +436,20 @@ namespace TallaFen.Tools.Shop.View
 			float dragOffset = 0;
 			float absOffset = Mathf.Abs(mTotalLeftOffset);
 
-			while (absOffset > this.mItemWidthInPixels)
+			while (absOffset > this.mItemWorldWidth)
 			{
-				absOffset -= this.mItemWidthInPixels;
+				absOffset -= this.mItemWorldWidth;
 			}
 			float offset = mTotalLeftOffset > 0 ? absOffset : -absOffset;
-			if (absOffset > mItemWidthInPixels * 0.5f)
+			if (absOffset > mItemWorldWidth * 0.5f)
 			{
 				if (offset > 0)
 				{
-					dragOffset = mItemWidthInPixels - offset;
+					dragOffset = mItemWorldWidth - offset;
 				}
 				else
 				{
-					dragOffset = -mItemWidthInPixels - offset;
+					dragOffset = -mItemWorldWidth - offset;
 				}
 				if (!this.CheckDragEnabled(dragOffset))
 				{
@@ -560,7 +560,7 @@ namespace TallaFen.Tools.Shop.View
 			float offset = 0;
 			if (mouseCurPos.x != mMousePos.x)
 			{
-				offset = (mMousePos.x - mouseCurPos.x) * SCREEN_WIDTH_INVERSE * mScreenWidthInPixels;
+				offset = (mMousePos.x - mouseCurPos.x) * SCREEN_WIDTH_INVERSE * mScreenWorldWidth;
 				this.Drag(offset);
 			}
 			mMousePos = mouseCurPos;
@@ -570,7 +570,7 @@ namespace TallaFen.Tools.Shop.View
 		{
 			mMouseUpPosition = Input.mousePosition;
 			mPointerUpTime = Time.time;
-			float offset = (mMouseDownPosition.x - mMouseUpPosition.x) * SCREEN_WIDTH_INVERSE * mScreenWidthInPixels;
+			float offset = (mMouseDownPosition.x - mMouseUpPosition.x) * SCREEN_WIDTH_INVERSE * mScreenWorldWidth;
 			float time = mPointerUpTime - mPointerDownTime;
 			mDragSpeed = offset / time;
 			this.AfterDrag();
