@@ -281,12 +281,12 @@ namespace TallaFen.Tools.Shop.View
 
 			//像素到世界坐标的转换
 			x = Screen.width * 0.5f;
-			var worldPointStart = new Vector3(x, y, z);
-			var v3WorldStart = m_Camera.ScreenToWorldPoint(worldPointStart);
+			var screenPointStart = new Vector3(x, y, z);
+			var v3WorldStart = m_Camera.ScreenToWorldPoint(screenPointStart);
 
 			x = (m_ItemWidth + 0.5f) * Screen.width;
-			var worldPointEnd = new Vector3(x, y, z);
-			var v3WorldEnd = m_Camera.ScreenToWorldPoint(worldPointEnd);
+			var screenPointEnd = new Vector3(x, y, z);
+			var v3WorldEnd = m_Camera.ScreenToWorldPoint(screenPointEnd);
 
 			mItemWorldWidth = v3WorldEnd.x - v3WorldStart.x;
 			ITEM_WIDTH_INVERSE = 1 / mItemWorldWidth;
@@ -305,18 +305,18 @@ namespace TallaFen.Tools.Shop.View
 
 		private void PositionItems()
 		{
-			float x = Screen.width * 0.5f;
-			float y = 0;
+			float centerX = Screen.width * 0.5f;
+			float itemX = 0;
 			float centerY = Screen.height * 0.5f;
 			float z = m_Camera.nearClipPlane + m_ItemZBeforeCamera;
 
 			for (int i = 0; i < this.mItems.Count; i++)
 			{
 				var item = this.mItems[i];
-				y = i * Screen.width * m_ItemWidth + x;
-				var worldPointStart = new Vector3(y, centerY, z);
+				itemX = i * Screen.width * m_ItemWidth + centerX;
+				var screenPoint = new Vector3(itemX, centerY, z);
 
-				var worldPos = m_Camera.ScreenToWorldPoint(worldPointStart);
+				var worldPos = m_Camera.ScreenToWorldPoint(screenPoint);
 				item.Trans.position = worldPos;
 				item.Trans.SetParent(this.transform);
 				item.Trans.gameObject.SetActive(true);
@@ -386,22 +386,22 @@ namespace TallaFen.Tools.Shop.View
 			{
 				scale = 1;
 			}
-			var v = (Vector3)mItemBaseScala[pItem];
-			v *= scale;
-			pItem.Trans.localScale = v;
+			var itemScale = (Vector3)mItemBaseScala[pItem];
+			itemScale *= scale;
+			pItem.Trans.localScale = itemScale;
 		}
 
 		private void UpdateScrollCountOnDrag()
 		{
 			float gap = this.transform.position.x - mBasePos.x;
 			int count = (int)(gap / this.mItemWorldWidth);
-			float r = gap - count * mItemWorldWidth;
-			if (r > mItemWorldWidth * 0.5f)
+			float remainder = gap - count * mItemWorldWidth;
+			if (remainder > mItemWorldWidth * 0.5f)
 			{
 				count++;
 			}
 
-			if (r < -this.mItemWorldWidth * 0.5f)
+			if (remainder < -this.mItemWorldWidth * 0.5f)
 			{
 				count--;
 			}
