@@ -90,12 +90,11 @@ namespace TallaFen.Tools.Shop
 		{
 			get
 			{
-				IEnumerable<IShopItem> items = from item in mItems.Cast<IShopItem>()
+				IEnumerable<IShopItem> items = from item in mItems
 											   where item.IsActivated && !(item is RandomTridShopItem)
 											   select item;
-				int count = items.Count();
 
-				return count;
+				return items.Count();
 			}
 		}
 		public int ItemCount
