@@ -16,9 +16,9 @@ namespace TallaFen.Tools.Shop.View
 
 		private float SCREEN_WIDTH_INVERSE, ITEM_WIDTH_INVERSE;
 
-		private float mItemWidthInPixels = 1;
+		private float mItemWorldWidth = 1;
 
-		private float mScreenWidthInPixels;
+		private float mScreenWorldWidth;
 
 		private int mLeftScrolledCount = 0;
 
@@ -169,8 +169,8 @@ namespace TallaFen.Tools.Shop.View
 		{
 			this.ResetControl();
 			this.PositionItems();
-			mMinScrollDistance = -mItemWidthInPixels + 0.1f;
-			mMaxScrollDistance = mItems.Count * mItemWidthInPixels - 0.1f;
+			mMinScrollDistance = -mItemWorldWidth + 0.1f;
+			mMaxScrollDistance = mItems.Count * mItemWorldWidth - 0.1f;
 			this.gameObject.SetActive(true);
 		}
 
@@ -225,15 +225,15 @@ namespace TallaFen.Tools.Shop.View
 			}
 			else
 			{
-				int left = this.mItems.IndexOf(item);
+				int targetIndex = this.mItems.IndexOf(item);
 				if (current == null)
 				{
-					count = left == 0 ? -1 : left;
+					count = targetIndex == 0 ? -1 : targetIndex;
 				}
 				else
 				{
-					int right = this.mItems.IndexOf(current);
-					count = left - right;
+					int currentIndex = this.mItems.IndexOf(current);
+					count = targetIndex - currentIndex;
 				}
 			}
 
@@ -244,7 +244,7 @@ namespace TallaFen.Tools.Shop.View
 			else
 			{
 				this.mLeftScrolledCount += count;
-				this.Drag(count * mItemWidthInPixels);
+				this.Drag(count * mItemWorldWidth);
 				mTotalLeftOffset = 0;
 			}
 			OnCurrentItemChanged(item);
@@ -281,16 +281,16 @@ namespace TallaFen.Tools.Shop.View
 
 			//像素到世界坐标的转换
 			x = Screen.width * 0.5f;
-			var worldPointStart = new Vector3(x, y, z);
-			var v3WorldStart = m_Camera.ScreenToWorldPoint(worldPointStart);
+			var screenPointStart = new Vector3(x, y, z);
+			var v3WorldStart = m_Camera.ScreenToWorldPoint(screenPointStart);
 
 			x = (m_ItemWidth + 0.5f) * Screen.width;
-			var worldPointEnd = new Vector3(x, y, z);
-			var v3WorldEnd = m_Camera.ScreenToWorldPoint(worldPointEnd);
+			var screenPointEnd = new Vector3(x, y, z);
+			var v3WorldEnd = m_Camera.ScreenToWorldPoint(screenPointEnd);
 
-			mItemWidthInPixels = v3WorldEnd.x - v3WorldStart.x;
-			ITEM_WIDTH_INVERSE = 1 / mItemWidthInPixels;
-			mScreenWidthInPixels = mItemWidthInPixels / m_ItemWidth;
+			mItemWorldWidth = v3WorldEnd.x - v3WorldStart.x;
+			ITEM_WIDTH_INVERSE = 1 / mItemWorldWidth;
+			mScreenWorldWidth = mItemWorldWidth / m_ItemWidth;
 			mLeftScrolledCount = 0;
 			mTotalLeftOffset = 0;
 			x = 0;
@@ -305,18 +305,18 @@ namespace TallaFen.Tools.Shop.View
 
 		private void PositionItems()
 		{
-			float x = Screen.width * 0.5f;
-			float y = 0;
+			float centerX = Screen.width * 0.5f;
+			float itemX = 0;
 			float centerY = Screen.height * 0.5f;
 			float z = m_Camera.nearClipPlane + m_ItemZBeforeCamera;
 
 			for (int i = 0; i < this.mItems.Count; i++)
 			{
 				var item = this.mItems[i];
-				y = i * Screen.width * m_ItemWidth + x;
-				var worldPointStart = new Vector3(y, centerY, z);
+				itemX = i * Screen.width * m_ItemWidth + centerX;
+				var screenPoint = new Vector3(itemX, centerY, z);
 
-				var worldPos = m_Camera.ScreenToWorldPoint(worldPointStart);
+				var worldPos = m_Camera.ScreenToWorldPoint(screenPoint);
 				item.Trans.position = worldPos;
 				item.Trans.SetParent(this.transform);
 				item.Trans.gameObject.SetActive(true);
@@ -382,26 +382,26 @@ namespace TallaFen.Tools.Shop.View
 
 			float scale = 1 + (1 - distance * ITEM_WIDTH_INVERSE) * m_ScaleIncrement;
 
-			if (distance >= mItemWidthInPixels)
+			if (distance >= mItemWorldWidth)
 			{
 				scale = 1;
 			}
-			var v = (Vector3)mItemBaseScala[pItem];
-			v *= scale;
-			pItem.Trans.localScale = v;
+			var itemScale = (Vector3)mItemBaseScala[pItem];
+			itemScale *= scale;
+			pItem.Trans.localScale = itemScale;
 		}
 
 		private void UpdateScrollCountOnDrag()
 		{
 			float gap = this.transform.position.x - mBasePos.x;
-			int count = (int)(gap / this.mItemWidthInPixels);
-			float r = gap - count * mItemWidthInPixels;
-			if (r > mItemWidthInPixels * 0.5f)
+			int count = (int)(gap / this.mItemWorldWidth);
+			float remainder = gap - count * mItemWorldWidth;
+			if (remainder > mItemWorldWidth * 0.5f)
 			{
 				count++;
 			}
 
-			if (r < -this.mItemWidthInPixels * 0.5f)
+			if (remainder < -this.mItemWorldWidth * 0.5f)
 			{
 				count--;
 			}
@@ -436,20 +436,20 @@ namespace TallaFen.Tools.Shop.View
 			float dragOffset = 0;
 			float absOffset = Mathf.Abs(mTotalLeftOffset);
 
-			while (absOffset > this.mItemWidthInPixels)
+			while (absOffset > this.mItemWorldWidth)
 			{
-				absOffset -= this.mItemWidthInPixels;
+				absOffset -= this.mItemWorldWidth;
 			}
 			float offset = mTotalLeftOffset > 0 ? absOffset : -absOffset;
-			if (absOffset > mItemWidthInPixels * 0.5f)
+			if (absOffset > mItemWorldWidth * 0.5f)
 			{
 				if (offset > 0)
 				{
-					dragOffset = mItemWidthInPixels - offset;
+					dragOffset = mItemWorldWidth - offset;
 				}
 				else
 				{
-					dragOffset = -mItemWidthInPixels - offset;
+					dragOffset = -mItemWorldWidth - offset;
 				}
 				if (!this.CheckDragEnabled(dragOffset))
 				{
@@ -560,7 +560,7 @@ namespace TallaFen.Tools.Shop.View
 			float offset = 0;
 			if (mouseCurPos.x != mMousePos.x)
 			{
-				offset = (mMousePos.x - mouseCurPos.x) * SCREEN_WIDTH_INVERSE * mScreenWidthInPixels;
+				offset = (mMousePos.x - mouseCurPos.x) * SCREEN_WIDTH_INVERSE * mScreenWorldWidth;
 				this.Drag(offset);
 			}
 			mMousePos = mouseCurPos;
@@ -570,7 +570,7 @@ namespace TallaFen.Tools.Shop.View
 		{
 			mMouseUpPosition = Input.mousePosition;
 			mPointerUpTime = Time.time;
-			float offset = (mMouseDownPosition.x - mMouseUpPosition.x) * SCREEN_WIDTH_INVERSE * mScreenWidthInPixels;
+			float offset = (mMouseDownPosition.x - mMouseUpPosition.x) * SCREEN_WIDTH_INVERSE * mScreenWorldWidth;
 			float time = mPointerUpTime - mPointerDownTime;
 			mDragSpeed = offset / time;
 			this.AfterDrag();

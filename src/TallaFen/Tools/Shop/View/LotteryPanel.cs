@@ -102,11 +102,10 @@ namespace TallaFen.Tools.Shop.View
 			float speed = MAX_SPEED;
 			while (true)
 			{
-				var transform = this.m_ItemContainer.CurrentItem.Trans;
-				var euler = transform.rotation.eulerAngles;
-				float absValue = euler.y + Time.deltaTime * speed;
-				euler.y = absValue;
-				transform.rotation = Quaternion.Euler(euler);
+				var itemTrans = this.m_ItemContainer.CurrentItem.Trans;
+				var euler = itemTrans.rotation.eulerAngles;
+				euler.y += Time.deltaTime * speed;
+				itemTrans.rotation = Quaternion.Euler(euler);
 				speed -= ACCLERATION;
 				speed = speed < MIN_SPEED ? MIN_SPEED : speed;
 
@@ -138,9 +137,8 @@ namespace TallaFen.Tools.Shop.View
 			ShopScreenShotUtil.Shot();
 			var content = Localization.GetText(LOCALIZATION_KEY_SHARE) + item.DisplayName;
 
-			var mailMsg = "ShopLotteryShare.png";
-			mailMsg = ShopScreenShotUtil.GetPicturePath();
-			IxlatorIAPSDK.shareApp(content, mailMsg, Shop.Inst.AppName, Shop.Inst.AppID);
+			var picturePath = ShopScreenShotUtil.GetPicturePath();
+			IxlatorIAPSDK.shareApp(content, picturePath, Shop.Inst.AppName, Shop.Inst.AppID);
 		}
 	}
 }
