@@ -104,7 +104,7 @@ public class UGUI_Main : UIBase {
             });
         });
 
-        ((Button)grid.transform.GetChild(0).GetComponent<Button>()).onClick.AddListener(() => {
+        grid.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => {
             if(CheckIsLock()) {
                 return;
             }
@@ -114,7 +114,7 @@ public class UGUI_Main : UIBase {
                 Single<UGUIManager>.m_Instance.OpenUI<UGUI_LevelChoose>("UGUI_LevelChoose", false, null, 1.5f);
             }, 2);
         });
-        ((Button)grid.transform.GetChild(1).GetComponent<Button>()).onClick.AddListener(() => {
+        grid.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => {
             if(CheckIsLock()) {
                 return;
             }
@@ -131,7 +131,7 @@ public class UGUI_Main : UIBase {
                 Single<UGUIManager>.m_Instance.GetUI<UGUI_GameRun>("UGUI_GameRun").UnLock();
             });
         });
-        ((Button)grid.transform.GetChild(2).GetComponent<Button>()).onClick.AddListener(() => {
+        grid.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => {
             if(CheckIsLock()) {
                 return;
             }
@@ -147,7 +147,7 @@ public class UGUI_Main : UIBase {
             });
         });
 
-        ((Button)grid.transform.GetChild(3).GetComponent<Button>()).onClick.AddListener(() => {
+        grid.transform.GetChild(3).GetComponent<Button>().onClick.AddListener(() => {
             if(CheckIsLock()) {
                 return;
             }
