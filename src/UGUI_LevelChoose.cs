@@ -208,16 +208,16 @@ public class UGUI_LevelChoose : UIBase
         mLevelList = new List<LevelUnit>();
         for (int i = 0; i < Single<Global>.m_Instance.MaxStageCount; i++)
         {
-            GameObject temp = grid.transform.GetChild(i).gameObject;
-            mLevelList.Add(new LevelUnit(temp));
-            temp.AttachData(i + 1);
-            temp.GetComponent<Button>().onClick.AddListener(() => {
+            GameObject levelObj = grid.transform.GetChild(i).gameObject;
+            mLevelList.Add(new LevelUnit(levelObj));
+            levelObj.AttachData(i + 1);
+            levelObj.GetComponent<Button>().onClick.AddListener(() => {
 
                 if(CheckIsLock())
                 {
                     return;
                 }
-                int index = temp.GetComponent<AttachData>().GetData<int>();
+                int index = levelObj.GetComponent<AttachData>().GetData<int>();
                 if(index <= Single<Global>.m_Instance.mPlayerData.GetMaxStageIndex())
                 {
                     OpenBtnSound();
@@ -349,10 +349,10 @@ public class UGUI_LevelChoose : UIBase
 #endif
         if(m_ProgressBarLerp.mbIsStarted)
         {
-            float temp = m_ProgressBarLerp.fRun(Time.deltaTime);
-            m_CurProgress.fillAmount = temp;
-            int mm = (int)(temp * 100);
-            m_CurText.text = mm.ToString() + "%";
+            float progress = m_ProgressBarLerp.fRun(Time.deltaTime);
+            m_CurProgress.fillAmount = progress;
+            int percent = (int)(progress * 100);
+            m_CurText.text = percent.ToString() + "%";
             if(m_ProgressBarLerp.isFinished())
             {
                 m_CurText.text = "100%";
@@ -417,7 +417,6 @@ public class UGUI_LevelChoose : UIBase
 
     public void UpdateOneStage(int i)
     {
-        GameObject obj = grid.transform.GetChild(i).gameObject;
             if (i + 1 > Single<Global>.m_Instance.mPlayerData.GetMaxStageIndex())
             {
                 mLevelList[i].mName.transform.localPosition = Vector3.zero;
@@ -439,17 +438,17 @@ public class UGUI_LevelChoose : UIBase
                 int stageIndex = i + 1;
                 if (stageIndex == Single<Global>.m_Instance.mPlayerData.GetStageGift())
                 {
-                    int temp = Single<Global>.m_Instance.mPlayerData.mCompleteRateMemory;
+                    int giftRate = Single<Global>.m_Instance.mPlayerData.mCompleteRateMemory;
                     if (Single<Global>.m_Instance.mPlayerData.GetStageRate(i + 1) != 100)
                     {
-                        if (temp < Single<Global>.m_Instance.mPlayerData.GetStageRate(i + 1))
+                        if (giftRate < Single<Global>.m_Instance.mPlayerData.GetStageRate(i + 1))
                         {
-                            temp = Single<Global>.m_Instance.mPlayerData.GetStageRate(i + 1);
+                            giftRate = Single<Global>.m_Instance.mPlayerData.GetStageRate(i + 1);
                         }
                     }
-                    mLevelList[i].mProUp.fillAmount = temp / 100.0f;
+                    mLevelList[i].mProUp.fillAmount = giftRate / 100.0f;
                     mLevelList[i].mProMask.SetActive(false);
-                    mLevelList[i].mProDes.text = temp.ToString() + "%";
+                    mLevelList[i].mProDes.text = giftRate.ToString() + "%";
                     m_CurProgress = mLevelList[i].mProUp;
                     m_CurText = mLevelList[i].mProDes;
                     mCurProMask = mLevelList[i].mProMask;
