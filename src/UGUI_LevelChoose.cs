@@ -504,7 +504,7 @@ public class UGUI_LevelChoose : UIBase
 
     public void SetSlideTo(int index)
     {
-        sr.verticalNormalizedPosition = 1 - Extension.ScrollViewVerticalOnCenter(grid, 15, 864.5f, 430.0f, index);
+        sr.verticalNormalizedPosition = 1 - Extension.ScrollViewVerticalOnCenter(grid, Single<Global>.m_Instance.MaxStageCount, 864.5f, 430.0f, index);
     }
     public void Finish()
     {
