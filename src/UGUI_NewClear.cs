@@ -256,17 +256,17 @@ public class UGUI_NewClear : UIBase
         if (mProgressLerp.mbIsStarted)
         {
             
-            int temp = (int)mProgressLerp.fRun(Time.deltaTime);
-            if (temp >= 100)
+            int shownScore = (int)mProgressLerp.fRun(Time.deltaTime);
+            if (shownScore >= 100)
             {
                 mProgressUp.fillAmount = 1f;
             }
             else
             {
-                mProgressUp.fillAmount = temp / 100f;
+                mProgressUp.fillAmount = shownScore / 100f;
             }
             
-            mProgressDes.text = temp.ToString();
+            mProgressDes.text = shownScore.ToString();
             if (mProgressLerp.isFinished())
             {
                 mProgressLerp.mbIsStarted = false;
@@ -302,10 +302,10 @@ public class UGUI_NewClear : UIBase
 
     public void UpdateScore()
     {
-        int temp = Single<Global>.m_Instance.mPlayerData.GetModeScore(curModeType);
+        int lastBestScore = Single<Global>.m_Instance.mPlayerData.GetModeScore(curModeType);
         Single<Global>.m_Instance.mPlayerData.UpdateBestModeScore(curModeType, GetScore);
         newScore.text = GetScore.ToString();
-        newRecordFlag.SetActive(GetScore > temp);
+        newRecordFlag.SetActive(GetScore > lastBestScore);
 
         bestScore.text = Single<Global>.m_Instance.mPlayerData.GetModeScore(curModeType).ToString();
 
