@@ -65,17 +65,17 @@ public class UGUI_Shop : UIBase
         for (int i = 0; i < Global.HeroCount; i++)
         {
             // Grid children are 0-based but hero ids start at 1, so child i carries id i+1. The
-            // listener reads the id through temp, which is declared per iteration, because every
+            // listener reads the id through tile, which is declared per iteration, because every
             // closure shares the single for-loop variable i and would see HeroCount.
-            var temp = HeroGrid.transform.GetChild(i).gameObject;
-            temp.AttachData(i + 1);
+            var tile = HeroGrid.transform.GetChild(i).gameObject;
+            tile.AttachData(i + 1);
             HeroGrid.transform.GetChild(i).GetComponent<Button>().onClick.AddListener(() =>
             {
                 if(CheckIsLock()){
                     return;
                 }
                 
-                var id = temp.GetAttachData<int>();
+                var id = tile.GetAttachData<int>();
                 PlayerData.HeroProp prop = Single<Global>.m_Instance.mPlayerData.GetHeroProp(id);
 
                 // An owned hero is selected and the panel closes, and its callback unlocks
@@ -110,7 +110,7 @@ public class UGUI_Shop : UIBase
                             Single<TimeTaskManager>.m_Instance.AddAimTimeTask(2f, () =>
                             {
                                 Single<AudioManager>.m_Instance.AddSound("open");
-                                UnLockHero(temp, prop);
+                                UnLockHero(tile, prop);
                             });
                             OpenBtnSound();
                             break;
@@ -119,7 +119,7 @@ public class UGUI_Shop : UIBase
                             Single<TimeTaskManager>.m_Instance.AddAimTimeTask(2f, () =>
                             {
                                 Single<AudioManager>.m_Instance.AddSound("open");
-                                UnLockHero(temp, prop);
+                                UnLockHero(tile, prop);
                             });
                             OpenBtnSound();
                             break;
@@ -130,7 +130,7 @@ public class UGUI_Shop : UIBase
                             if (Single<Global>.m_Instance.mPlayerData.PayHero(id))
                             {
                                 Single<AudioManager>.m_Instance.AddSound("open");
-                                UnLockHero(temp, prop);
+                                UnLockHero(tile, prop);
                                 UpdateCherry();
                                 // The opening screen's red point is refreshed. The level-choose
                                 // screen also shows cherries, so its count is refreshed too.
@@ -184,10 +184,10 @@ public class UGUI_Shop : UIBase
     /// Records the unlock, redraws the tile as owned and saves at once, so the purchase persists
     /// even if the panel is never closed.
     /// </summary>
-    void UnLockHero(GameObject obj, PlayerData.HeroProp prop)
+    void UnLockHero(GameObject tile, PlayerData.HeroProp prop)
     {
         Single<Global>.m_Instance.mPlayerData.UnLockHero(prop.GetID());
-        _UpdateHeroProp(obj, prop);
+        _UpdateHeroProp(tile, prop);
         Single<Global>.m_Instance.mPlayerData.SaveData();
     }
 
@@ -266,38 +266,38 @@ public class UGUI_Shop : UIBase
         for (int i = 1; i <= Global.HeroCount; i++)
         {
             PlayerData.HeroProp prop = Single<Global>.m_Instance.mPlayerData.GetHeroProp(i);
-            GameObject obj = HeroGrid.transform.GetChild(i - 1).gameObject;
-            _UpdateHeroProp(obj, prop);
+            GameObject tile = HeroGrid.transform.GetChild(i - 1).gameObject;
+            _UpdateHeroProp(tile, prop);
         }
     }
 
-    void _UpdateHeroProp(GameObject obj, PlayerData.HeroProp prop)
+    void _UpdateHeroProp(GameObject tile, PlayerData.HeroProp prop)
     {
 
         // Child 0 shows for an owned hero and child 2 for a locked one. Child 1 is never touched
         // here.
         if (prop.CheckIsGet())
         {
-            obj.GetComponent<Image>().sprite = Single<SpriteManager>.m_Instance.GetSpriteByName("shop_shop_MIANBAN1");
-            obj.transform.GetChild(0).gameObject.SetActive(true);
-            obj.transform.GetChild(2).gameObject.SetActive(false);
+            tile.GetComponent<Image>().sprite = Single<SpriteManager>.m_Instance.GetSpriteByName("shop_shop_MIANBAN1");
+            tile.transform.GetChild(0).gameObject.SetActive(true);
+            tile.transform.GetChild(2).gameObject.SetActive(false);
         }
         else
         {
-            obj.GetComponent<Image>().sprite = Single<SpriteManager>.m_Instance.GetSpriteByName("shop_shop_MIANBAN2");
-            obj.transform.GetChild(0).gameObject.SetActive(false);
-            obj.transform.GetChild(2).gameObject.SetActive(true);
+            tile.GetComponent<Image>().sprite = Single<SpriteManager>.m_Instance.GetSpriteByName("shop_shop_MIANBAN2");
+            tile.transform.GetChild(0).gameObject.SetActive(false);
+            tile.transform.GetChild(2).gameObject.SetActive(true);
             var type = prop.GetPayType();
             switch (type)
             {
                 case PlayerData.HeroProp.HeroGetType.FaceBook:
-                    obj.ExtFindChild("lock/des").GetComponent<Text>().text = "Like";
+                    tile.ExtFindChild("lock/des").GetComponent<Text>().text = "Like";
                     break;
                 case PlayerData.HeroProp.HeroGetType.LikeUs:
-                    obj.ExtFindChild("lock/des").GetComponent<Text>().text = "Follow";
+                    tile.ExtFindChild("lock/des").GetComponent<Text>().text = "Follow";
                     break;
                 case PlayerData.HeroProp.HeroGetType.Cherry:
-                    obj.ExtFindChild("lock/des").GetComponent<Text>().text = prop.GetPrice().ToString();
+                    tile.ExtFindChild("lock/des").GetComponent<Text>().text = prop.GetPrice().ToString();
                     break;
 
             }
