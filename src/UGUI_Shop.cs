@@ -287,8 +287,7 @@ public class UGUI_Shop : UIBase
             tile.GetComponent<Image>().sprite = Single<SpriteManager>.m_Instance.GetSpriteByName("shop_shop_MIANBAN2");
             tile.transform.GetChild(0).gameObject.SetActive(false);
             tile.transform.GetChild(2).gameObject.SetActive(true);
-            var type = prop.GetPayType();
-            switch (type)
+            switch (prop.GetPayType())
             {
                 case PlayerData.HeroProp.HeroGetType.FaceBook:
                     tile.ExtFindChild("lock/des").GetComponent<Text>().text = "Like";
