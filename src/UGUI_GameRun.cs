@@ -399,14 +399,14 @@ public class UGUI_GameRun : UIBase
     /// Does nothing outside debug builds; otherwise writes the three values to the v1, v2 and v3
     /// labels.
     /// </summary>
-    public void UpdateInfo(float s1, float s2, float s3)
+    public void UpdateInfo(float valueOfIdle, float valueOfMove, float valueOfMaxJump)
     {
         if (!Single<Global>.m_Instance.IsDebug)
             return;
 
-        tx1.text = s1.ToString();
-        tx2.text = s2.ToString();
-        tx3.text = s3.ToString();
+        tx1.text = valueOfIdle.ToString();
+        tx2.text = valueOfMove.ToString();
+        tx3.text = valueOfMaxJump.ToString();
     }
 
     /// <summary>
