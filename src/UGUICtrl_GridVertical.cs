@@ -226,19 +226,19 @@ public class UGUICtrl_GridVertical
         // Example: mask 200, total 320, row 110, one float line, scrolled to the top: centre 100,
         // startPos -110, endPos 310, so rows -1 (clamped to 0) through 2 are shown. The cast
         // truncates toward zero.
-        int r1Index = (int)(startPos / (mFloorHeight));
-        int r2Index = (int)(endPos / (mFloorHeight));
-        if (r1Index < 0)
+        int startRow = (int)(startPos / mFloorHeight);
+        int endRow = (int)(endPos / mFloorHeight);
+        if (startRow < 0)
         {
-            r1Index = 0;
+            startRow = 0;
         }
-        if (r2Index >= mGridRanges.Count)
+        if (endRow >= mGridRanges.Count)
         {
-            r2Index = mGridRanges.Count - 1;
+            endRow = mGridRanges.Count - 1;
         }
 
         // 打开显示项范围
-        for (int i = r1Index; i <= r2Index; i++)
+        for (int i = startRow; i <= endRow; i++)
         {
             mGridRanges[i].Show();
         }
@@ -247,7 +247,7 @@ public class UGUICtrl_GridVertical
         // 如果是第一次打开，则将所打开的Item设置并存储，阻止继续关闭
         if (mFirstShowFlag)
         {
-            for (int i = r1Index; i <= r2Index; i++)
+            for (int i = startRow; i <= endRow; i++)
             {
                 mFirstShowIndex.Add(i);
             }
@@ -255,10 +255,10 @@ public class UGUICtrl_GridVertical
 
         /* 隐藏范围之外的范围 */
 
-        int last = r1Index - 1;
+        int last = startRow - 1;
         // Every row before and after the band is hidden, so a scroll of several rows between two
         // calls leaves none of the rows it passed active.
-        int next = r2Index + 1;
+        int next = endRow + 1;
         for (; last >= 0 && last < mGridRanges.Count; last--)
         {
             mGridRanges[last].Hide();
