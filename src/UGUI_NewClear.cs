@@ -320,7 +320,7 @@ public class UGUI_NewClear : UIBase
 
     public void AddCherry(int num)
     {
-        m_BtvAddCherry = new clTimerBetweenValue(0.5f, (float)Single<Global>.m_Instance.mPlayerData.GetCherryNum(), (float)(Single<Global>.m_Instance.mPlayerData.GetCherryNum() + num), false);
+        m_BtvAddCherry = new clTimerBetweenValue(0.5f, Single<Global>.m_Instance.mPlayerData.GetCherryNum(), Single<Global>.m_Instance.mPlayerData.GetCherryNum() + num, false);
         Single<Global>.m_Instance.mPlayerData.AddCherryNum(num);
         sk.gameObject.SetActive(true);
         sk.AnimationState.ClearTracks();
