@@ -521,14 +521,14 @@ public class Mission
                 break;
             case MissionType.eELT_AtLeast_JumpOver:
 
-                int temVargJump = 0;
+                int jumpOverTotal = 0;
 
                 foreach (var value in submit.mJumpOverMap.Values)
                 {
-                    temVargJump += value;
+                    jumpOverTotal += value;
                 }
 
-                if (temVargJump >= mGoalMin)
+                if (jumpOverTotal >= mGoalMin)
                 {
                     missionResult.beginRate = 0f;
 
@@ -567,14 +567,14 @@ public class Mission
             case MissionType.eELT_Fly_JumpOver:
                 missionResult.beginRate = (float)mCurIntCount / (float)mGoalMin;
 
-                int temVarg2 = 0;
+                int jumpOverGained = 0;
 
                 foreach (var value in submit.mJumpOverMap.Values)
                 {
-                    temVarg2 += value;
+                    jumpOverGained += value;
                 }
 
-                mCurIntCount += temVarg2;
+                mCurIntCount += jumpOverGained;
 
                 if (mCurIntCount >= mGoalMin)
                 {
@@ -644,14 +644,14 @@ public class Mission
 
             case MissionType.eEL_JumpOver_Count:
 
-                int temVarg3 = 0;
+                int jumpOverCount = 0;
 
                 foreach (var value in submit.mJumpOverMap.Values)
                 {
-                    temVarg3 += value;
+                    jumpOverCount += value;
                 }
 
-                if (temVarg3 >= mGoalMin)
+                if (jumpOverCount >= mGoalMin)
                 {
                     missionResult.beginRate = 0f;
 
