@@ -29,12 +29,12 @@ public class MissionManager : BaseManager<MissionManager>
 
         for(int i=1;i<=13;i++)
         {
-            MissionAdditon mAdd = new MissionAdditon();
+            MissionAdditon addition = new MissionAdditon();
             string id = i.ToString();
-            mAdd.mAward = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "award"));
-            mAdd.mTitleText = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "title"));
-            mAdd.mDesText = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "des"));
-            mMissionAddtionMap.Add((MissionType)i, mAdd);
+            addition.mAward = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "award"));
+            addition.mTitleText = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "title"));
+            addition.mDesText = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "des"));
+            mMissionAddtionMap.Add((MissionType)i, addition);
         }
 
         TextAsset txt = ResourcesLoader.loadResource<TextAsset>("Config/Text/mission");
@@ -43,15 +43,15 @@ public class MissionManager : BaseManager<MissionManager>
         mMissionList = new List<Mission>();
         for (int i = 1; i <= Global.MissionCount; i++)
         {
-            Mission m = new Mission();
-            m.mId = i;
+            Mission mission = new Mission();
+            mission.mId = i;
             string id = i.ToString();
-            m.mMissionType = (MissionType)(int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "type")));
-            m.mGoalMin = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "goal_min"));
-            m.mGoalMax = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "goal_max"));
-            m.mTimes = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "times"));
-            m.mAward = GetMissionAward(m.mMissionType);
-            mMissionList.Add(m);
+            mission.mMissionType = (MissionType)(int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "type")));
+            mission.mGoalMin = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "goal_min"));
+            mission.mGoalMax = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "goal_max"));
+            mission.mTimes = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "times"));
+            mission.mAward = GetMissionAward(mission.mMissionType);
+            mMissionList.Add(mission);
         }
 
         mCurMissionId = 3;
@@ -211,28 +211,28 @@ public class MissionManager : BaseManager<MissionManager>
 
     public string Serialize()
     {
-        string tmp = string.Empty;
-        tmp += mCurMissionId.ToString();
-        tmp += "c";
+        string data = string.Empty;
+        data += mCurMissionId.ToString();
+        data += "c";
 
         for(int i=0;i<mMissionPacketList.Count;i++)
         {
-            tmp += mMissionPacketList[i].Serialize();
-            tmp += "fi";
+            data += mMissionPacketList[i].Serialize();
+            data += "fi";
         }
 
-        return tmp;
+        return data;
     }
 
     public void Deserialize(string data)
     {
-        string[] str1 = data.Split(new string[] { "c" }, StringSplitOptions.RemoveEmptyEntries);
-        mCurMissionId = int.Parse(str1[0]);
+        string[] parts = data.Split(new string[] { "c" }, StringSplitOptions.RemoveEmptyEntries);
+        mCurMissionId = int.Parse(parts[0]);
 
-        string[] str2 = str1[1].Split(new string[] { "fi" }, StringSplitOptions.RemoveEmptyEntries);
+        string[] packetTexts = parts[1].Split(new string[] { "fi" }, StringSplitOptions.RemoveEmptyEntries);
         for(int i=0;i<mMissionPacketList.Count;i++)
         {
-            mMissionPacketList[i].Deserialize(str2[i]);
+            mMissionPacketList[i].Deserialize(packetTexts[i]);
         }
     }
 
