@@ -25,7 +25,7 @@ public class Monster
         m_MonModel = model;
 
         //MonMachine
-        BindHeroModel(m_MonModel);
+        BindMonModel(m_MonModel);
         m_Machine = new MonMachine();
         m_Machine.Register("idle", new MonStateIdle(this, m_Machine, runCheckRange));
         m_Machine.Register("move", new MonStateMove(this, m_Machine));
@@ -76,9 +76,9 @@ public class Monster
         m_Rigidbody.constraints = RigidbodyConstraints2D.FreezeRotation;
     }
 
-    public void BindHeroModel(GameObject heroModel)
+    public void BindMonModel(GameObject monModel)
     {
-        m_MonModel = heroModel;
+        m_MonModel = monModel;
         m_Sk = m_MonModel.GetComponent<Spine.Unity.SkeletonAnimation>();
     }
 
