@@ -45,8 +45,8 @@ public class MoveGround : MonoBehaviour {
         {
             return;
         }
-        string _layer =col.gameObject.name;
-        if (_layer == "hero")
+        string _name =col.gameObject.name;
+        if (_name == "hero")
         {
 			if (Single<Global>.m_Instance.mGameMain.Hero.IsState(HeroStateBase.StateType.Dead))
 				return;
@@ -70,8 +70,8 @@ public class MoveGround : MonoBehaviour {
     }
 	void OnCollisionExit2D(Collision2D col)
 	{
-		string _layer =col.gameObject.name;
-		if (_layer == "hero")
+		string _name =col.gameObject.name;
+		if (_name == "hero")
 		{
 			if (Single<Global>.m_Instance.mGameMain.Hero.IsState(HeroStateBase.StateType.Dead))
 				return;
