@@ -34,12 +34,12 @@ public class HeroColliderEndless : MonoBehaviour
             if (col.gameObject.transform.localPosition.x- transform.localPosition.x<=col.gameObject.transform.localPosition.x*0.44f+0.2785f)
             {
                 hero.ChangeState("idle");
-                EndlessGround _t=col.gameObject.GetComponent<EndlessGround>();
-                if(!_t.isHaveCalculate)
+                EndlessGround _ground=col.gameObject.GetComponent<EndlessGround>();
+                if(!_ground.isHaveCalculate)
                 {
                     Single<StageManager>.m_Instance.AddScore();
-                    _t.isHaveCalculate=true;
-                    Single<MissionManager>.m_Instance.OnColliderGround(_t.index);
+                    _ground.isHaveCalculate=true;
+                    Single<MissionManager>.m_Instance.OnColliderGround(_ground.index);
                 }
             }
 
