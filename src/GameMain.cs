@@ -509,13 +509,13 @@ public class GameMain : MonoBehaviour {
 
         float[] data = new float[qSamples];
         AudioInput.clip.GetData(data, (Microphone.GetPosition(null) - 255 + AudioInput.clip.samples) % AudioInput.clip.samples); // This is important See GetPosition doc
-        float a = 0;
+        float sum = 0;
         for (int i = 0; i < qSamples; i++)
         {
-            a += data[i] * data[i];
+            sum += data[i] * data[i];
         }
 
-        float rmsValue = Mathf.Sqrt(a / qSamples);
+        float rmsValue = Mathf.Sqrt(sum / qSamples);
         float dbValue = 20 * Mathf.Log10(rmsValue / refValue);
 
         if (dbValue < -160)
