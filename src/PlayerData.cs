@@ -99,7 +99,7 @@ public class PlayerData
     {
         mHeroPropList = new Dictionary<int, HeroProp>();
 
-        for (int i = 1; i <= 20; ++i )
+        for (int i = 1; i <= Global.HeroCount; ++i )
         {
             switch(i)
             {
