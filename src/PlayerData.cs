@@ -608,21 +608,21 @@ public class PlayerData
 
     public bool CheckCouldBuyHero()
     {
-        bool flag = false;
+        bool couldBuy = false;
         for (int i = 4; i <= mHeroPropList.Count; ++i)
         {
             if (!mHeroPropList[i].CheckIsGet())
             {
                 if( mCherryNum >= mHeroPropList[i].GetPrice())
                 {
-                    flag = true;
+                    couldBuy = true;
                 }
 
                 break;
             }
         }
 
-        return flag;
+        return couldBuy;
     }
 
     public class HeroProp
