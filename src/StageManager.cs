@@ -440,7 +440,7 @@ public class StageManager : BaseManager<StageManager>
 
         mIsLandFirstGround = true;
 
-        HeroDefaultPos = new Vector3(5.71f, -1.4f, 0);
+        HeroDefaultPos = new Vector3(5.71f, defaultHeight, 0);
         mGameMain.HeroObj.transform.localPosition = HeroDefaultPos;
         mGameMain.camera.SetViewBoard(0, 100000);
         hurdleRoot.transform.SetParent(SceneRoot.transform);
