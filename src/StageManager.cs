@@ -543,8 +543,8 @@ public class StageManager : BaseManager<StageManager>
         hurdleGround2.transform.position = new Vector3(66, -3.64f, 0);
 
         marathonBg1.transform.localPosition = new Vector3(0, -0.19f, 0);
-        marathonBg2.transform.localPosition = new Vector3(9.6f, -0.19f, 0);
-        marathonBg3.transform.localPosition = new Vector3(19.2f, -0.19f, 0);
+        marathonBg2.transform.localPosition = new Vector3(maraBgWidth, -0.19f, 0);
+        marathonBg3.transform.localPosition = new Vector3(maraBgWidth * 2, -0.19f, 0);
 
 
         hurdleGroundIndex = 1;
@@ -1003,8 +1003,8 @@ public class StageManager : BaseManager<StageManager>
         marathonGround2.transform.position = new Vector3(66, -3.64f, 0);
 
         marathonBg1.transform.localPosition = new Vector3(0, -0.19f, 0);
-        marathonBg2.transform.localPosition = new Vector3(9.6f,-0.19f, 0);
-        marathonBg3.transform.localPosition = new Vector3(19.2f,-0.19f, 0);
+        marathonBg2.transform.localPosition = new Vector3(maraBgWidth,-0.19f, 0);
+        marathonBg3.transform.localPosition = new Vector3(maraBgWidth * 2,-0.19f, 0);
 
         mMaraBgIndex = 1;
         mMaraBgCount = 1;
