@@ -708,7 +708,7 @@ public class StageManager : BaseManager<StageManager>
         public float time;
         public float relativeHeight;
 
-        public bool flag;
+        public bool isBeforeApex;
 
         //上一个平台信息
         public float mLastGroundHeightPos;
@@ -733,11 +733,11 @@ public class StageManager : BaseManager<StageManager>
             time = Random.Range(Mathf.Lerp(minTime, maxTime, 0.2f), Mathf.Lerp(minTime, maxTime, 0.7f));
             if (time < (minTime + maxTime) / 2f)
             {
-                flag = true;
+                isBeforeApex = true;
             }
             else
             {
-                flag = false;
+                isBeforeApex = false;
             }
 
             average = (minTime + maxTime) / 2f;
@@ -764,11 +764,11 @@ public class StageManager : BaseManager<StageManager>
             time = Random.Range(Mathf.Lerp(minTime, maxTime, 0.2f), Mathf.Lerp(minTime, maxTime, 0.7f));
             if (time < (minTime + maxTime) / 2f)
             {
-                flag = true;
+                isBeforeApex = true;
             }
             else
             {
-                flag = false;
+                isBeforeApex = false;
             }
 
             average = (minTime + maxTime) / 2f;
@@ -792,11 +792,11 @@ public class StageManager : BaseManager<StageManager>
             time = Random.Range(Mathf.Lerp(minTime, maxTime, 0.2f), Mathf.Lerp(minTime, maxTime, 0.7f));
             if (time < (minTime + maxTime) / 2f)
             {
-                flag = true;
+                isBeforeApex = true;
             }
             else
             {
-                flag = false;
+                isBeforeApex = false;
             }
 
             average = (minTime + maxTime) / 2f;
@@ -833,7 +833,7 @@ public class StageManager : BaseManager<StageManager>
 
                 float MoveMax = -4.892677f * x * x + 7.7889442f * x;
 
-                if (flag)
+                if (isBeforeApex)
                 {
                     if (relativeHeight > 1f)
                     {
@@ -890,11 +890,11 @@ public class StageManager : BaseManager<StageManager>
             time = Random.Range(Mathf.Lerp(minTime, maxTime, 0.2f), Mathf.Lerp(minTime, maxTime, 0.7f));
             if (time < (minTime + maxTime) / 2f)
             {
-                flag = true;
+                isBeforeApex = true;
             }
             else
             {
-                flag = false;
+                isBeforeApex = false;
             }
 
             average = (minTime + maxTime) / 2f;
