@@ -610,12 +610,10 @@ public class StageManager : BaseManager<StageManager>
 
         cherryRoot = endlessRoot.ExtFindChild("Cherry");
 
-        EndlessNode tmpNode = new EndlessNode(endlessDynamicGroundRoot.transform.GetChild(0).gameObject, defaultHeight,9f,cherryRoot.GetChild(0).gameObject);
-        mEndlessNodeList.Add(tmpNode);
+        mEndlessNodeList.Add(new EndlessNode(endlessDynamicGroundRoot.transform.GetChild(0).gameObject, defaultHeight,9f,cherryRoot.GetChild(0).gameObject));
         for (int i = 1; i <= 9; i++)
         {
-            EndlessNode tmpEndlessNode = new EndlessNode(mEndlessNodeList[i - 1], endlessDynamicGroundRoot.transform.GetChild(i).gameObject,cherryRoot.GetChild(i).gameObject);
-            mEndlessNodeList.Add(tmpEndlessNode);
+            mEndlessNodeList.Add(new EndlessNode(mEndlessNodeList[i - 1], endlessDynamicGroundRoot.transform.GetChild(i).gameObject,cherryRoot.GetChild(i).gameObject));
         }
 
         modeGetScore = 0;
