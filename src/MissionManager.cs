@@ -1,721 +1,320 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
+using System.Diagnostics;
 
-public class MissionSubmit
+public class MissionManager : BaseManager<MissionManager>
 {
-    public int mGetSocre;
-    // catch cherry
-    public int mGetCherry;
-    // total fly time , in seconds
-    public float mJumpTimeTotal;
-    // jump over one by one
-    public int mJumpOneByOne;
-    // fly over one by one 
-    public int mJumpOneByOneCounter;
-    // dictionary
-    // jump over map, key is unit jump map which represents the jump map, value is number of obstacles,
-    // for example: { 1 : 2 } means two wing in jump map type one.
-    public Dictionary<int, int> mJumpOverMap;
-
-    public MissionSubmit()
-    {
-        mGetSocre = 0;
-        mGetCherry = 0;
-        mJumpTimeTotal = 0.0f;
-        mJumpOneByOne = 0;
-        mJumpOneByOneCounter = 0;
-        mJumpOverMap = new  Dictionary<int, int>();
-    }
-
-    public void Reset()
-    {
-        mJumpOneByOneCounter = 0;
-        mGetSocre = 0;
-        mGetCherry = 0;
-        mJumpTimeTotal = 0.0f;
-        mJumpOneByOne = 0;
-        mJumpOverMap.Clear();
-    }
-
-    public void AddOneByOneCount()
-    {
-        mJumpOneByOneCounter ++;
-        if (mJumpOneByOneCounter > mJumpOneByOne)
-        {
-            mJumpOneByOne = mJumpOneByOneCounter;
-        }
-    }
-
-    public void AddJumpOver(int jumpUnit)
-    {
-        if (mJumpOverMap.ContainsKey(jumpUnit))
-        {
-            mJumpOverMap[jumpUnit] ++ ;
-        }
-        else
-        {
-            mJumpOverMap.Add(jumpUnit, 1);
-        }
-    }
-}
-
-public class MissionResult
-{
-    public bool isFinish;
-
-    public float beginRate;
-    public string progressDes;
-    public string missionDes;
-    public Mission nextMission;
-
-    public int award;
-
-    public MissionResult()
-    {
-        // none finished mission in default
-        isFinish = false;
-    }
-}
-
-public class MissionAdditon
-{
-    public int mAward;
-    public int mTitleText;
-    public int mDesText;
-}
-
-public class Mission
-{
-    public int mId;
-    // mission type
-    public MissionType mMissionType;
-
-    // goal
-    public int mGoalMin;
-    public int mGoalMax;
-
-    // can times complete
-    public int mTimes;
-
-    // award
-    public int mAward;
-
-    // mission des
-    public int mDesText;
-    public int mTitleText;
-
-    public int mCurIntCount;
-    public float mCurFloatCount;
-
-    public string Serialize()
-    {
-        string data = "";
-
-        data += mCurIntCount.ToString();
-        data += "|";
-        data += mCurFloatCount.ToString();
-
-        return data;
-    }
-
-    public void Deserialize(string data)
-    {
-        string[] arrSp = data.Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
-
-        mCurIntCount = int.Parse(arrSp[0]);
-        mCurFloatCount = float.Parse(arrSp[1]);
-    }
-
-    public float GetProgressRate(bool isFinish = false)
-    {
-        float rate = 0f;
-
-        switch (mMissionType)
-        {
-
-            case MissionType.eEL_AtLeast_Score:
-                /**
-                 *  最少获得 1 金币
-                 */
-                if (isFinish)
-                {
-                    rate = 1.0f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-                break;
-            case MissionType.eEL_AtLeast_Cherry:
-                /**
-                 最少获得 1 樱桃
-                 */
-                if (isFinish)
-                {
-                    rate = 1f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-                break;
-            case MissionType.eEL_Between_Score:
-                /**
-                 获得 2~10 金币
-                 */
-                if (isFinish)
-                {
-                    rate = 1f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-                break;
-            case MissionType.eELT_AtLeast_JumpOver:
-                /**
-                 最少飞越 1 个雪人
-                 */
-                if (isFinish)
-                {
-                    rate = 1f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-                break;
-            case MissionType.eELT_Cherry:
-                /**
-                 累积攫取 20 樱桃
-                 */
-                rate = (float)mCurIntCount / (float)mGoalMin;
-                break;
-            case MissionType.eELT_Fly_Time:
-
-                /**
-                 飞行 15秒
-                 */
-                if (isFinish)
-                {
-                    rate = 1f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-                break;
-            case MissionType.eELT_Fly_JumpOver:
-                /**
-                 连续飞越6个雪人而不碰撞
-                 * 
-                 */
-                rate = (float)mCurIntCount / (float)mGoalMin;
-                break;
-            case MissionType.eELC_Cherry:
-                /**
-                 连续获得10枚樱桃
-                 */
-                rate = (float)mCurIntCount / (float)mTimes;
-
-                break;
-            case MissionType.eEL_JumpOver_X:
-                /**
-                 飞越7.5个雪人
-                 */
-                if (isFinish)
-                {
-                    rate = 1f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-
-                break;
-            case MissionType.eEL_JumpOver_Time:
-                /**
-                 飞越持续达到或超过30s，即可完成
-                 */
-                if (isFinish)
-                {
-                    rate = 1f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-
-                break;
-            case MissionType.eEL_PassStep_OBO:
-                /**
-                 连续飞越10个雪人而不碰撞
-                 * 
-                 */
-                if (isFinish)
-                {
-                    rate = 1f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-
-                break;
-            case MissionType.eEL_JumpOver_Count:
-                /**
-                 成功跳越雪人5次
-                 */
-                if (isFinish)
-                {
-                    rate = 1f;
-                }
-                else
-                {
-                    rate = 0f;
-                }
-                break;
-            case MissionType.eELC_Between_Score:
-                /**
-                 连续三次获得的金币量均在[25-35]中
-                 */
-                rate = (float)mCurIntCount / (float)mTimes;
-                
-                break;
-        }
-
-        return rate;
-    }
-    
-
-
-    public string GetProgress(bool isFinish = false)
-    {
-        string progress = string.Empty;
-
-        switch (mMissionType)
-        {
-
-            case MissionType.eEL_AtLeast_Score:
-
-                /**
-                 *  最少获得 1 金币
-                 */
-
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-
-                break;
-
-            case MissionType.eEL_AtLeast_Cherry:
-
-                /**
-                 最少获得 1 樱桃
-                 */
-
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-
-                break;
-
-            case MissionType.eEL_Between_Score:
-
-                /**
-                 获得 2~10 金币
-                 */
-
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-
-                break;
-
-            case MissionType.eELT_AtLeast_JumpOver:
-                /**
-                 最少飞越 1 个雪人
-                 */
-
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-                break;
-
-
-            case MissionType.eELT_Cherry:
-
-                /**
-                 累积攫取 20 樱桃
-                 */
-                progress = mCurIntCount.ToString() + "/" + mGoalMin.ToString();
-
-                break;
-
-            case MissionType.eELT_Fly_Time:
-
-                /**
-                 飞行 15秒
-                 */
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-
-                break;
-
-            case MissionType.eELT_Fly_JumpOver:
-
-                /**
-                 连续飞越6个雪人而不碰撞
-                 * 
-                 */
-                progress = mCurIntCount.ToString() + "/" + mGoalMin.ToString();
-
-                break;
-
-            case MissionType.eELC_Cherry:
-
-                /**
-                 连续获得10枚樱桃
-                 */
-                progress = mCurIntCount.ToString() + "/" + mTimes.ToString();
-
-                break;
-
-            case MissionType.eEL_JumpOver_X:
-
-                /**
-                 飞越7.5个雪人
-                 */
-
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-
-                break;
-
-            case MissionType.eEL_JumpOver_Time:
-
-
-                /**
-                 飞越持续达到或超过30s，即可完成
-                 */
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-
-                break;
-
-            case MissionType.eEL_PassStep_OBO:
-                /**
-                 连续飞越10个雪人而不碰撞
-                 * 
-                 */
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-
-                break;
-
-            case MissionType.eEL_JumpOver_Count:
-                /**
-                 成功跳越雪人5次
-                 */
-                if (isFinish)
-                {
-                    progress = "1/1";
-                }
-                else
-                {
-                    progress = "0/1";
-                }
-
-                break;
-
-            case MissionType.eELC_Between_Score:
-                /**
-                 连续三次获得的金币量均在[25-35]中
-                 */
-                progress = mCurIntCount.ToString() + "/" + mTimes.ToString();
-                break;
-          
-        }
-
-        return progress;
-    }
-
-    public MissionResult Submit(MissionSubmit submit)
-    {
-        MissionResult missionResult = new MissionResult();
-
-        switch (mMissionType)
-        {
-
-            case MissionType.eEL_AtLeast_Score:
-                
-                if (submit.mGetSocre >= mGoalMin)
-                {
-                    missionResult.beginRate = 0f;
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = "1/1";
-                }
-
-                break;
-            case MissionType.eEL_AtLeast_Cherry:
-               
-                if (submit.mGetCherry >= mGoalMin)
-                {
-                    missionResult.beginRate = 0f;
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = "1/1";
-                }
-                break;
-            case MissionType.eEL_Between_Score:
-                
-                if (submit.mGetSocre >= mGoalMin && submit.mGetSocre <= mGoalMax)
-                {
-                    missionResult.beginRate = 0f;
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = "1/1";
-                }
-                break;
-            case MissionType.eELT_AtLeast_JumpOver:
-
-                int temVargJump = 0;
-
-                foreach (var value in submit.mJumpOverMap.Values)
-                {
-                    temVargJump += value;
-                }
-
-                if (temVargJump >= mGoalMin)
-                {
-                    missionResult.beginRate = 0f;
-
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = "1/1";
-                }
-
-                break;
-
-            case MissionType.eELT_Cherry:
-                missionResult.beginRate = (float)mCurIntCount / (float)mGoalMin;
-                
-                mCurIntCount += submit.mGetCherry;
-
-                if (mCurIntCount >= mGoalMin)
-                {
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = mGoalMin.ToString() + "/" + mGoalMin.ToString();
-                }
-
-                break;
-
-            case MissionType.eELT_Fly_Time:
-                missionResult.beginRate = mCurFloatCount / mGoalMin;
-
-                mCurFloatCount += submit.mJumpTimeTotal;
-
-                if (mCurFloatCount >= mGoalMin)
-                {
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = "1/1";
-                }
-
-                break;
-
-            case MissionType.eELT_Fly_JumpOver:
-                missionResult.beginRate = (float)mCurIntCount / (float)mGoalMin;
-
-                int temVarg2 = 0;
-
-                foreach (var value in submit.mJumpOverMap.Values)
-                {
-                    temVarg2 += value;
-                }
-
-                mCurIntCount += temVarg2;
-
-                if (mCurIntCount >= mGoalMin)
-                {
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = mGoalMin.ToString() + "/" + mGoalMin.ToString();
-                }
-
-                break;
-
-            case MissionType.eELC_Cherry:
-                missionResult.beginRate = (float)mCurIntCount / (float)mTimes;
-                if (submit.mGetCherry >= mGoalMin)
-                {
-                    mCurIntCount++;
-
-                    if (mCurIntCount >= mTimes)
-                    {
-                        missionResult.isFinish = true;
-                        missionResult.progressDes = mTimes.ToString() + "/" + mTimes.ToString();
-                    }
-                }
-                else
-                {
-                    mCurIntCount = 0;
-                }
-                break;
-
-            case MissionType.eEL_JumpOver_X:
+    private List<Mission> mMissionList;
+    private Dictionary<MissionType, MissionAdditon> mMissionAddtionMap;
+    private Mission mCurMission;
+    private int mCurMissionId;
  
-                foreach (var jumpMapType in submit.mJumpOverMap.Keys)
-                {
-                    if (jumpMapType >= mGoalMin)
-                    {
-                        missionResult.beginRate = 0f;
+    public MissionSubmit mMissionSubmit;
+    public static int mEndLessGroundIndex;
+    public static int mCurEndLessPlayerIndex;
 
-                        missionResult.isFinish = true;
-                        missionResult.progressDes = "1/1";
-                        break;
-                    }
-                }
+    private List<MissionPacket> mMissionPacketList;
 
-                break;
+    private List<MissionResult> missionResultList = new List<MissionResult>();
+    public bool mIsJump;
+    private DateTime mJumpBeginDate;
 
-            case MissionType.eEL_JumpOver_Time:
+    public override bool Init(params object[] pParas)
+    {
+        mMissionAddtionMap = new Dictionary<MissionType, MissionAdditon>();
 
-                if (submit.mJumpTimeTotal >= mGoalMin)
-                {
-                    missionResult.beginRate = 0f;
+        TextAsset txtAdd = ResourcesLoader.loadResource<TextAsset>("Config/Text/missionAdd");
+        LocalizationManager.m_Instance.LoadTextResByStringData("missionAdd", txtAdd.text);
 
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = "1/1";
-                }
-
-                break;
-
-            case MissionType.eEL_PassStep_OBO:
-
-                if (submit.mJumpOneByOne >= mGoalMin)
-                {
-                    missionResult.beginRate = 0f;
-
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = "1/1";
-                }
-
-                break;
-
-            case MissionType.eEL_JumpOver_Count:
-
-                int temVarg3 = 0;
-
-                foreach (var value in submit.mJumpOverMap.Values)
-                {
-                    temVarg3 += value;
-                }
-
-                if (temVarg3 >= mGoalMin)
-                {
-                    missionResult.beginRate = 0f;
-
-                    missionResult.isFinish = true;
-                    missionResult.progressDes = "1/1";
-                }
-
-                break;
-
-            case MissionType.eELC_Between_Score:
-                missionResult.beginRate = (float)mCurIntCount / (float)mTimes;
-                if (submit.mGetSocre >= mGoalMin && submit.mGetSocre <= mGoalMax)
-                {
-                    mCurIntCount++;
-
-                    if (mCurIntCount >= mTimes)
-                    {
-                        missionResult.isFinish = true;
-                        missionResult.progressDes = mTimes.ToString() + "/" + mTimes.ToString();
-                    }
-                }
-                else
-                {
-                    mCurIntCount = 0;
-                }
-                break;
-        
+        for(int i=1;i<=13;i++)
+        {
+            MissionAdditon addition = new MissionAdditon();
+            string id = i.ToString();
+            addition.mAward = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "award"));
+            addition.mTitleText = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "title"));
+            addition.mDesText = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("missionAdd", id, "des"));
+            mMissionAddtionMap.Add((MissionType)i, addition);
         }
 
-        missionResult.award = mAward;
+        TextAsset txt = ResourcesLoader.loadResource<TextAsset>("Config/Text/mission");
+        LocalizationManager.m_Instance.LoadTextResByStringData("mission", txt.text);
+  
+        mMissionList = new List<Mission>();
+        for (int i = 1; i <= Global.MissionCount; i++)
+        {
+            Mission mission = new Mission();
+            mission.mId = i;
+            string id = i.ToString();
+            mission.mMissionType = (MissionType)(int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "type")));
+            mission.mGoalMin = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "goal_min"));
+            mission.mGoalMax = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "goal_max"));
+            mission.mTimes = int.Parse(LocalizationManager.m_Instance.GetDataByDictionary("mission", id, "times"));
+            mission.mAward = GetMissionAward(mission.mMissionType);
+            mMissionList.Add(mission);
+        }
 
-        return missionResult;
+        mCurMissionId = 3;
+        mCurMission = mMissionList[0];
+
+        mMissionSubmit = new MissionSubmit();
+
+        mMissionPacketList = new List<MissionPacket>();
+
+        for (int i = 1; i <= 3; i++)
+        {
+            MissionPacket mp = new MissionPacket();
+
+            mp.mMissionId = i;
+            mp.mMission = mMissionList[i - 1] ;
+            mp.mIsCouldClaimed = false;
+            mp.mIndex = i - 1;
+
+            mMissionPacketList.Add(mp);
+        } 
+
+        return base.Init(pParas);
     }
-}
 
-public class MissionPacket
-{
-    public int mMissionId;
-    public Mission mMission;
-    //是否可领取 
-    public bool mIsCouldClaimed = false;
-    public int mIndex;
+    public bool CheckIsCouldClaim()
+    {
+        bool result = false;
+        for(int i=0;i<mMissionPacketList.Count;i++)
+        {
+            if (mMissionPacketList[i].mIsCouldClaimed)
+            {
+                result = true;
+                break;
+            }
+        }
+        return result;
+    }
+
+    public void FinishMission(int index)
+    {
+        mCurMissionId++;
+        if (mCurMissionId > Global.MissionCount)
+            mCurMissionId = 30;
+
+        Mission final_mission = null;
+
+        while (true)
+        {
+            bool cansee = true;
+            final_mission = mMissionList[mCurMissionId-1];
+            for (int i = 0; i < mMissionPacketList.Count; i++)
+            {
+                if (i == index)
+                    continue;
+
+                if (final_mission.mId == mMissionPacketList[i].mMissionId
+                    || final_mission.mMissionType == mMissionPacketList[i].mMission.mMissionType)
+                {
+                    cansee = false;
+                    break;
+                }
+            }
+
+            if (cansee)
+                break;
+
+            mCurMissionId++;
+            if (mCurMissionId > Global.MissionCount)
+                mCurMissionId = 30;
+        }
+
+        mMissionPacketList[index].mIsCouldClaimed = false;
+        mMissionPacketList[index].mMission = final_mission;
+        mMissionPacketList[index].mMissionId = final_mission.mId;
+    }
+
+    public MissionPacket GetMissionPacket(int index)
+    {
+        return mMissionPacketList[index];
+    }
+
+    public Mission GetCurMission()
+    {
+        return null;
+    }
+
+    public Mission GetMission(int id)
+    {
+        return mMissionList[id-1];
+    }
+
+    public int GetMissionAward(MissionType type)
+    {
+        return mMissionAddtionMap[type].mAward;
+    }
+
+    public string GetMissionTitle(int id)
+    {
+        Mission mission = mMissionList[id - 1];
+        MissionType type = mission.mMissionType;
+        string title = LocalizationManager.m_Instance.GetText(mMissionAddtionMap[type].mTitleText);
+
+        return title;
+    }
+
+    public string GetMissionDes(int id)
+    {
+        Mission mission = mMissionList[id - 1];
+        MissionType type = mission.mMissionType;
+
+        string des = LocalizationManager.m_Instance.GetText(mMissionAddtionMap[type].mDesText);
+        switch (type)
+        {
+            case MissionType.eEL_AtLeast_Score:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+			case MissionType.eEL_AtLeast_Cherry:
+				des = string.Format(des, mission.mGoalMin);
+				break;
+            case MissionType.eEL_Between_Score:
+                des = string.Format(des, mission.mGoalMin, mission.mGoalMax);
+                break;
+
+            case MissionType.eELT_AtLeast_JumpOver:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+            case MissionType.eELT_Cherry:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+            case MissionType.eELT_Fly_Time:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+            case MissionType.eELT_Fly_JumpOver:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+            case MissionType.eELC_Cherry:
+                des = string.Format(des, mission.mGoalMin, mission.mTimes);
+                break;
+            case MissionType.eEL_JumpOver_X:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+            case MissionType.eEL_JumpOver_Time:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+            case MissionType.eEL_PassStep_OBO:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+            case MissionType.eEL_JumpOver_Count:
+                des = string.Format(des, mission.mGoalMin);
+                break;
+            case MissionType.eELC_Between_Score:
+                des = string.Format(des, mission.mGoalMin, mission.mGoalMax, mission.mTimes);
+                break;
+        }
+        return des;
+    }
 
     public string Serialize()
     {
-        string data = "";
+        string data = string.Empty;
+        data += mCurMissionId.ToString();
+        data += "c";
 
-        data += mMissionId.ToString();
-        data += "b";
-        data += mIsCouldClaimed.ToString();
-        data += "b";
-        data += mMission.Serialize();
+        for(int i=0;i<mMissionPacketList.Count;i++)
+        {
+            data += mMissionPacketList[i].Serialize();
+            data += "fi";
+        }
 
         return data;
     }
 
     public void Deserialize(string data)
     {
-        string[] arrSp = data.Split(new string[] { "b" }, StringSplitOptions.RemoveEmptyEntries);
+        string[] parts = data.Split(new string[] { "c" }, StringSplitOptions.RemoveEmptyEntries);
+        mCurMissionId = int.Parse(parts[0]);
 
-        mMissionId = int.Parse(arrSp[0]);
-        mIsCouldClaimed = bool.Parse(arrSp[1]);
+        string[] packetTexts = parts[1].Split(new string[] { "fi" }, StringSplitOptions.RemoveEmptyEntries);
+        for(int i=0;i<mMissionPacketList.Count;i++)
+        {
+            mMissionPacketList[i].Deserialize(packetTexts[i]);
+        }
+    }
 
-        mMission = Single<MissionManager>.m_Instance.GetMission(mMissionId);
-        mMission.Deserialize(arrSp[2]);
+    public void ResetSubmit()
+    {
+        mEndLessGroundIndex = 1;
+        mMissionSubmit.Reset();
+        mCurEndLessPlayerIndex = 0;
+        mIsJump = false;    
+    }
+
+    public void BeginJump()
+    {
+        UnityEngine.Debug.Log("BeginJump");
+        mIsJump = true;
+        mJumpBeginDate = DateTime.Now;
+    }
+
+    public void EndJump()
+    {
+        UnityEngine.Debug.Log("EndJump");
+        if (!mIsJump)
+            return;
+
+        TimeSpan duration = DateTime.Now - mJumpBeginDate;
+
+        if (duration.TotalSeconds > 0)
+        {
+            mMissionSubmit.mJumpTimeTotal += (float)duration.TotalSeconds;
+        }
+
+        mIsJump = false;
+    }
+
+    public void JumpMission()
+    {
+    }
+
+    public void OnColliderGround(int index)
+    {
+        if (index > mCurEndLessPlayerIndex)
+        {
+            int gap = index - mCurEndLessPlayerIndex;
+
+            if (gap == 1)
+            {
+                mMissionSubmit.AddOneByOneCount();
+            }
+            else
+            {
+                mMissionSubmit.mJumpOneByOneCounter = 0;
+            }
+
+            if (gap > 1)
+            {
+                mMissionSubmit.AddJumpOver(gap - 1);
+
+            }
+
+            mCurEndLessPlayerIndex = index;
+        }
+    }
+
+    public List<MissionResult> Submit()
+    {
+        missionResultList.Clear();
+
+        for(int i=0;i<mMissionPacketList.Count;i++)
+        {
+            if (mMissionPacketList[i].mIsCouldClaimed)
+                continue;
+
+            MissionResult result = mMissionPacketList[i].mMission.Submit(mMissionSubmit);
+            if (result.isFinish)
+            {
+                result.missionDes = GetMissionDes(mMissionPacketList[i].mMission.mId);
+                mMissionPacketList[i].mIsCouldClaimed = true;
+                UnityEngine.Debug.Log("finish mission");
+                missionResultList.Add(result);
+            }
+        }
+
+        return missionResultList;
     }
 }

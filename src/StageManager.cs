@@ -440,7 +440,7 @@ public class StageManager : BaseManager<StageManager>
 
         mIsLandFirstGround = true;
 
-        HeroDefaultPos = new Vector3(5.71f, -1.4f, 0);
+        HeroDefaultPos = new Vector3(5.71f, defaultHeight, 0);
         mGameMain.HeroObj.transform.localPosition = HeroDefaultPos;
         mGameMain.camera.SetViewBoard(0, 100000);
         hurdleRoot.transform.SetParent(SceneRoot.transform);
@@ -543,8 +543,8 @@ public class StageManager : BaseManager<StageManager>
         hurdleGround2.transform.position = new Vector3(66, -3.64f, 0);
 
         marathonBg1.transform.localPosition = new Vector3(0, -0.19f, 0);
-        marathonBg2.transform.localPosition = new Vector3(9.6f, -0.19f, 0);
-        marathonBg3.transform.localPosition = new Vector3(19.2f, -0.19f, 0);
+        marathonBg2.transform.localPosition = new Vector3(maraBgWidth, -0.19f, 0);
+        marathonBg3.transform.localPosition = new Vector3(maraBgWidth * 2, -0.19f, 0);
 
 
         hurdleGroundIndex = 1;
@@ -610,12 +610,10 @@ public class StageManager : BaseManager<StageManager>
 
         cherryRoot = endlessRoot.ExtFindChild("Cherry");
 
-        EndlessNode tmpNode = new EndlessNode(endlessDynamicGroundRoot.transform.GetChild(0).gameObject, defaultHeight,9f,cherryRoot.GetChild(0).gameObject);
-        mEndlessNodeList.Add(tmpNode);
+        mEndlessNodeList.Add(new EndlessNode(endlessDynamicGroundRoot.transform.GetChild(0).gameObject, defaultHeight,9f,cherryRoot.GetChild(0).gameObject));
         for (int i = 1; i <= 9; i++)
         {
-            EndlessNode tmpEndlessNode = new EndlessNode(mEndlessNodeList[i - 1], endlessDynamicGroundRoot.transform.GetChild(i).gameObject,cherryRoot.GetChild(i).gameObject);
-            mEndlessNodeList.Add(tmpEndlessNode);
+            mEndlessNodeList.Add(new EndlessNode(mEndlessNodeList[i - 1], endlessDynamicGroundRoot.transform.GetChild(i).gameObject,cherryRoot.GetChild(i).gameObject));
         }
 
         modeGetScore = 0;
@@ -708,7 +706,7 @@ public class StageManager : BaseManager<StageManager>
         public float time;
         public float relativeHeight;
 
-        public bool flag;
+        public bool isBeforeApex;
 
         //上一个平台信息
         public float mLastGroundHeightPos;
@@ -733,11 +731,11 @@ public class StageManager : BaseManager<StageManager>
             time = Random.Range(Mathf.Lerp(minTime, maxTime, 0.2f), Mathf.Lerp(minTime, maxTime, 0.7f));
             if (time < (minTime + maxTime) / 2f)
             {
-                flag = true;
+                isBeforeApex = true;
             }
             else
             {
-                flag = false;
+                isBeforeApex = false;
             }
 
             average = (minTime + maxTime) / 2f;
@@ -764,11 +762,11 @@ public class StageManager : BaseManager<StageManager>
             time = Random.Range(Mathf.Lerp(minTime, maxTime, 0.2f), Mathf.Lerp(minTime, maxTime, 0.7f));
             if (time < (minTime + maxTime) / 2f)
             {
-                flag = true;
+                isBeforeApex = true;
             }
             else
             {
-                flag = false;
+                isBeforeApex = false;
             }
 
             average = (minTime + maxTime) / 2f;
@@ -792,11 +790,11 @@ public class StageManager : BaseManager<StageManager>
             time = Random.Range(Mathf.Lerp(minTime, maxTime, 0.2f), Mathf.Lerp(minTime, maxTime, 0.7f));
             if (time < (minTime + maxTime) / 2f)
             {
-                flag = true;
+                isBeforeApex = true;
             }
             else
             {
-                flag = false;
+                isBeforeApex = false;
             }
 
             average = (minTime + maxTime) / 2f;
@@ -833,7 +831,7 @@ public class StageManager : BaseManager<StageManager>
 
                 float MoveMax = -4.892677f * x * x + 7.7889442f * x;
 
-                if (flag)
+                if (isBeforeApex)
                 {
                     if (relativeHeight > 1f)
                     {
@@ -890,11 +888,11 @@ public class StageManager : BaseManager<StageManager>
             time = Random.Range(Mathf.Lerp(minTime, maxTime, 0.2f), Mathf.Lerp(minTime, maxTime, 0.7f));
             if (time < (minTime + maxTime) / 2f)
             {
-                flag = true;
+                isBeforeApex = true;
             }
             else
             {
-                flag = false;
+                isBeforeApex = false;
             }
 
             average = (minTime + maxTime) / 2f;
@@ -1003,8 +1001,8 @@ public class StageManager : BaseManager<StageManager>
         marathonGround2.transform.position = new Vector3(66, -3.64f, 0);
 
         marathonBg1.transform.localPosition = new Vector3(0, -0.19f, 0);
-        marathonBg2.transform.localPosition = new Vector3(9.6f,-0.19f, 0);
-        marathonBg3.transform.localPosition = new Vector3(19.2f,-0.19f, 0);
+        marathonBg2.transform.localPosition = new Vector3(maraBgWidth,-0.19f, 0);
+        marathonBg3.transform.localPosition = new Vector3(maraBgWidth * 2,-0.19f, 0);
 
         mMaraBgIndex = 1;
         mMaraBgCount = 1;
